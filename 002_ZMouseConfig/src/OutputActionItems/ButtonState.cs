@@ -1,0 +1,12 @@
+/*
+ * Button action states, numbered 0 to 2 from Tap.
+ */
+namespace ZMouseConfig.OutputActionItems
+{
+    public enum ButtonState
+    {
+        Tap,
+        UpOff,
+        DownOn
+    }
+}

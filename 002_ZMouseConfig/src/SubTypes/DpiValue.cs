@@ -1,0 +1,17 @@
+using System;
+
+namespace ZMouseConfig.SubTypes
+{
+    public class DpiValue
+    {
+        /// <summary>
+        /// Defaults of 1 keep a new instance valid.
+        /// </summary>
+        public Byte XDpi { get; set; } = 1;
+        public Byte YDpi { get; set; } = 1;
+        /// <summary>
+        /// Each axis must be 1..120.
+        /// </summary>
+        public bool IsValid => XDpi >= 1 && XDpi <= 120 && YDpi >= 1 && YDpi <= 120;
+    }
+}

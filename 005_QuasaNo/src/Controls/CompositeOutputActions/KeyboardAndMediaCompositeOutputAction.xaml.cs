@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace QuasaNo.Controls.CompositeOutputActions
+{
+    public partial class KeyboardAndMediaCompositeOutputAction : UserControl
+    {
+        public KeyboardAndMediaCompositeOutputAction()
+        {
+            InitializeComponent();
+        }
+    }
+}

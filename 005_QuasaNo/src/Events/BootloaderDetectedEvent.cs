@@ -1,0 +1,7 @@
+using Prism.Events;
+
+namespace QuasaNo.Events
+{
+    public class BootloaderDetectedEvent : PubSubEvent
+    { }
+}

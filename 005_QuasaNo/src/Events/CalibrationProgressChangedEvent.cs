@@ -1,0 +1,8 @@
+using Prism.Events;
+using ZMouseCalibrator;
+
+namespace QuasaNo.Events
+{
+    public class CalibrationProgressChangedEvent: PubSubEvent<CalibrationProgressEventArgs>
+    { }
+}

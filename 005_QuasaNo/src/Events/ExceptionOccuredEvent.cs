@@ -1,0 +1,8 @@
+using System;
+using Prism.Events;
+
+namespace QuasaNo.Events
+{
+    public class ExceptionOccuredEvent : PubSubEvent<Exception>
+    { }
+}

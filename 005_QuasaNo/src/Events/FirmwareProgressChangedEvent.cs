@@ -1,0 +1,8 @@
+using Prism.Events;
+using CaldeRel;
+
+namespace QuasaNo.Events
+{
+    public class FirmwareProgressChangedEvent: PubSubEvent<FirmwareUpdateProgressEventArgs>
+    { }
+}

@@ -1,0 +1,8 @@
+using Prism.Events;
+using QuasaNo.Models;
+
+namespace QuasaNo.Events
+{
+    public class GoToOutputActionOutputActionChangedEvent : PubSubEvent<ActionMapping>
+    { }
+}

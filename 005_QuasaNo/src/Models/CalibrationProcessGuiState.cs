@@ -1,0 +1,11 @@
+namespace QuasaNo.Models
+{
+    public enum CalibrationProcessGuiState
+    {
+        Start,
+        Prepare,
+        InProgress,
+        Complete,
+        Idle
+    }
+}

@@ -1,0 +1,9 @@
+using ZMouseUI.WpfInfrastructure;
+
+namespace QuasaNo.Models.CompositeOutputActions
+{
+    public interface IUserOutputType
+    {
+        UiConstants.UserOutputType UserOutputType { get; }
+    }
+}

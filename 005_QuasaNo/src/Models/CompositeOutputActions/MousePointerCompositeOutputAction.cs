@@ -1,0 +1,22 @@
+using ZMouseUI.WpfInfrastructure.Models.OutputActions;
+using ZMouseUI.WpfInfrastructure.UiConstants;
+
+namespace QuasaNo.Models.CompositeOutputActions {
+    public class MousePointerCompositeOutputAction:CompositeOutputAction{
+        public MousePointerCompositeOutputAction(ActionMapping actionMapping):base(actionMapping) {
+            
+        }
+
+        private MousePointerOutputAction _mousePointerOutputAction;
+
+        public MousePointerOutputAction   MousePointerOutputAction {
+            get {return _mousePointerOutputAction;}
+            set { SetOutputActionProperty(ref _mousePointerOutputAction, value); }
+        }
+
+        public override UserOutputType UserOutputType { get{return UserOutputType.Mouse_Pointer;} }
+
+        protected override void UpdateOutputs() {
+        }
+    }
+}

@@ -1,0 +1,93 @@
+namespace SystemFileLock
+{
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Threading.Tasks;
+    using PCLStorage;
+
+    /// <summary>
+    /// A lock is held for as long as its open stream is; disposing closes the stream and deletes
+    /// the lock file.
+    /// </summary>
+    public class SystemFileLock : IDisposable
+    {
+        private static readonly object IdLock = new object();
+
+        /// <summary>
+        /// Keyed by file name, not full path, so same-named files in different folders share one
+        /// counter. Ids start at 1 and rise per name, e.g. 1, 2, 3.
+        /// </summary>
+        private static readonly Dictionary<string, int> IdCountByFilepath = new Dictionary<string, int>(StringComparer.Ordinal);
+
+        private readonly int Id;
+
+        private readonly Stream Stream;
+
+        private readonly IFile File;
+
+        private readonly Action<string> Log;
+
+        private SystemFileLock(Stream stream, IFile file, Action<string> log = null)
+        {
+            this.Stream = stream;
+            this.File = file;
+            this.Log = log;
+            // Locks may be built on different threads after the awaits, so the read and increment
+            // of the counter must not interleave.
+            lock (IdLock)
+            {
+                if (!IdCountByFilepath.ContainsKey(file.Name))
+                {
+                    IdCountByFilepath[file.Name] = 1;
+                }
+
+                this.Id = IdCountByFilepath[file.Name];
+                IdCountByFilepath[file.Name] = this.Id + 1;
+            }
+        }
+
+        public static async Task<SystemFileLock> GetLockOrNullAsync(string lockfilepath, Action<string> log = null)
+        {
+            log?.Invoke($"Attempting to aquire File lock {lockfilepath}");
+            var parent = await FileSystem.Current.GetFolderFromPathAsync(Path.GetDirectoryName(lockfilepath)).ConfigureAwait(false);
+            // Any failure to create or open the file, such as another holder having it open,
+            // yields null rather than an exception.
+            try
+            {
+                var file = await parent.CreateFileAsync(lockfilepath, CreationCollisionOption.OpenIfExists).ConfigureAwait(false);
+                var stream = await file.OpenAsync(FileAccess.ReadAndWrite).ConfigureAwait(false);
+                if (stream != null)
+                {
+                    var systemFileLock = new SystemFileLock(stream, file, log);
+                    log?.Invoke($"Aquired File lock: {systemFileLock.File.Name}{systemFileLock.Id}");
+                    return systemFileLock;
+                }
+                else
+                {
+                    log?.Invoke($"Failed to aquire File lock");
+                    return null;
+                }
+            }
+            catch (Exception ex)
+            {
+                log?.Invoke($"Failed to aquire File lock {ex.Message}");
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The delete is awaited inside async void, so callers cannot wait for it and its
+        /// exceptions are not returned to them.
+        /// </summary>
+        public async void Dispose()
+        {
+            Log?.Invoke($"Released File lock {File.Name} {Id}");
+            Stream?.Dispose();
+            if (File != null)
+            {
+                await File.DeleteAsync().ConfigureAwait(false);
+            }
+        }
+    }
+}

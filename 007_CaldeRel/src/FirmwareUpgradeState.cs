@@ -1,0 +1,9 @@
+namespace CaldeRel
+{
+    public enum FirmwareUpgradeState
+    {
+        WaitingForBootloader,
+        WaitingForUsbSettle,
+        UpdatingFirmwareFlash
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace ZMouseApi
+{
+    public class DeviceNotFoundException : Exception
+    {
+        public DeviceNotFoundException (string msg) : base(msg) {}
+    }
+}

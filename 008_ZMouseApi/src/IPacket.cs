@@ -1,0 +1,7 @@
+namespace ZMouseApi
+{
+    public interface IPacket
+    {
+        byte[] GetPacketBytes();
+    }
+}

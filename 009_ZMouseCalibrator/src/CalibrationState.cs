@@ -1,0 +1,14 @@
+namespace ZMouseCalibrator
+{
+    public enum CalibrationState
+    {
+        WaitingForStabalisation,
+        ConnectingToMouse,
+        SavingForceCalibrationData,
+        ErasingFactoryData,
+        WaitingForResetAndReconnection,
+        WritingAndVerifyingForceCalibrationData,
+        CalibratingIMU,
+        Complete
+    }
+}
