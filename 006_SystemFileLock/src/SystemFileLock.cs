@@ -5,6 +5,7 @@ namespace SystemFileLock
     using System.IO;
     using System.Threading.Tasks;
     using PCLStorage;
+    using FileAccess = PCLStorage.FileAccess;
 
     /// <summary>
     /// A lock is held for as long as its open stream is; disposing closes the stream and deletes
