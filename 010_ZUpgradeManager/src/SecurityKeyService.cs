@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using JallaRex;
 using JallaRex.Client;
+using TormeVex.Common.DeviceRegistryService.QueryResults;
+using TormeVex.Common.DeviceRegistryService.StatusCodes;
 
 namespace ZUpgradeManager
 {
@@ -11,6 +12,11 @@ namespace ZUpgradeManager
     /// </summary>
     public class SecurityKeyService
     {
+        /// <summary>
+        /// Environment variable that, when set, replaces the device service URL (e.g. http://127.0.0.1:5080)
+        /// </summary>
+        public const string DeviceServiceUrlVariable = "ZMOUSE_DEVICE_SERVICE_URL";
+
         /// <summary>
         /// Holds results returned from GetSecurityInfoFromServer calls
         /// </summary>
@@ -33,7 +39,7 @@ namespace ZUpgradeManager
         /// <param name="serialNumber">Serial Number for target hardware</param>
         public async Task<UpgradeResult> GetSecurityInfoFromServer(byte[] uniqueId, byte[] serialNumber)
         {
-            var client = new DeviceServiceClient("https://devices.example/api");
+            var client = new DeviceServiceClient(System.Environment.GetEnvironmentVariable(DeviceServiceUrlVariable) ?? "https://devices.example/api");
 
             var deviceIdentifier = new DeviceIdentifier { DeviceType = DeviceTypeEnum.Mouse, UniqueId = uniqueId, SerialNumber = serialNumber };
 

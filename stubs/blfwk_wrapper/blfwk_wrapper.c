@@ -15,7 +15,8 @@
  *     unless (FSEC & 3) == 2. Security is read from flash at connect and at reset; while secured,
  *     reads, writes and region erases are refused until unlockWithKey/unlockWithStringKey is given
  *     the key from flash (a wrong key is refused);
- *   - factory area at 0x3E000: the serial number at 0x3E00C (9 bytes).
+ *   - factory area at 0x3E000: the serial number at 0x3E00C (9 bytes); it can be read while secured,
+ *     since the serial is needed to get the key.
  * Its initial state (a new device):
  *   serial number  ASCII "ZM0000042"
  *   lock key       0x3A 0x5C 0x91 0x07 0xE4 0x2B 0x6D 0xF0  (hex string "3A5C9107E42B6DF0")
@@ -31,6 +32,7 @@
 #define FLASH_SIZE 0x40000u
 #define SECTOR_SIZE 0x400u
 #define FLASH_CONFIG 0x400u
+#define FACTORY_AREA 0x3E000u
 #define SERIAL_ADDRESS 0x3E00Cu
 #define BOOTLOADER_VID 0x15A2
 #define BOOTLOADER_PID 0x0073
@@ -379,7 +381,9 @@ int flashFirmwareWithProgressCallback(void *updater, const char *fileName, uint3
 
 int readFlash(void *updater, uint32_t address, int length, uint8_t *result, char *errorMessage, unsigned int maxLen)
 {
-    if (length < 0 || !check_access(updater, address, (uint32_t)length, errorMessage, maxLen))
+    if (length < 0 || (address >= FACTORY_AREA && address <= FLASH_SIZE && (uint32_t)length <= FLASH_SIZE - address
+                       ? !check_handle(updater, errorMessage, maxLen)
+                       : !check_access(updater, address, (uint32_t)length, errorMessage, maxLen)))
     {
         return 0;
     }
