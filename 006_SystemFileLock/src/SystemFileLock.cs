@@ -2,6 +2,7 @@ namespace SystemFileLock
 {
     using System;
     using System.Collections.Generic;
+    using System.Diagnostics;
     using System.IO;
     using System.Threading.Tasks;
     using PCLStorage;
@@ -28,6 +29,15 @@ namespace SystemFileLock
         private readonly IFile File;
 
         private readonly Action<string> Log;
+
+        private readonly string LockFilePath;
+
+        private SystemFileLock Held;
+
+        internal SystemFileLock(string lockfilepath)
+        {
+            this.LockFilePath = lockfilepath;
+        }
 
         private SystemFileLock(Stream stream, IFile file, Action<string> log = null)
         {
@@ -78,11 +88,27 @@ namespace SystemFileLock
         }
 
         /// <summary>
+        /// Retries GetLockOrNullAsync until it gives a lock or the timeout has passed; Dispose
+        /// releases what it got.
+        /// </summary>
+        public async Task<bool> TryLockAsync(int timeoutMilliseconds)
+        {
+            var stopwatch = Stopwatch.StartNew();
+            while ((Held = await GetLockOrNullAsync(LockFilePath).ConfigureAwait(false)) == null && stopwatch.ElapsedMilliseconds < timeoutMilliseconds)
+            {
+                await Task.Delay(100).ConfigureAwait(false);
+            }
+
+            return Held != null;
+        }
+
+        /// <summary>
         /// The delete is awaited inside async void, so callers cannot wait for it and its
         /// exceptions are not returned to them.
         /// </summary>
         public async void Dispose()
         {
+            Held?.Dispose();
             Log?.Invoke($"Released File lock {File.Name} {Id}");
             Stream?.Dispose();
             if (File != null)
@@ -90,5 +116,10 @@ namespace SystemFileLock
                 await File.DeleteAsync().ConfigureAwait(false);
             }
         }
+    }
+
+    public static class LockFactory
+    {
+        public static SystemFileLock GetLock(string lockfilepath) => new SystemFileLock(lockfilepath);
     }
 }

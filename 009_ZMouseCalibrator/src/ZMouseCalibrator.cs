@@ -94,7 +94,7 @@ namespace ZMouseCalibrator
                 if (cpuidResult.Result != GeneralControlResult.Success)
                 {
                     Log.Error($"Failed to get CPUID: {Enum.GetName(typeof(GeneralControlResult), cpuidResult.Result)}");
-                    if (cpuidResult.Result == GeneralControlResult.ExceptionInSendDataMethod)
+                    if (cpuidResult.Result == GeneralControlResult.ClientException)
                         Log.Error(cpuidResult.Exception.Message);
                     return CalibrationResult.FailedToGetCpuId;
                 }
@@ -102,12 +102,12 @@ namespace ZMouseCalibrator
                     cpuIdOfOriginalMouse = cpuidResult.DataPayload;
 
                     var forceResult = await mouse.GetOptionAsync<GetOptionResult>(GetOptionCommand.ForceGroup.CalibrationData);
-                // DeviceReportedErrorResult is let through instead of failing; it leaves
+                // A device failure (FailureGeneral) is let through instead of failing; it leaves
                 // forceCalData null, so the file write and the later restore are both skipped.
-                if (forceResult.Result != GeneralControlResult.Success && forceResult.Result != GeneralControlResult.DeviceReportedErrorResult)
+                if (forceResult.Result != GeneralControlResult.Success && forceResult.Result != GeneralControlResult.FailureGeneral)
                 {
                     Log.Error($"Failed to get FCal Data: {Enum.GetName(typeof(GeneralControlResult), forceResult.Result)}");
-                    if (forceResult.Result == GeneralControlResult.ExceptionInSendDataMethod)
+                    if (forceResult.Result == GeneralControlResult.ClientException)
                         Log.Error(forceResult.Exception.Message);
                     return CalibrationResult.FailedToCheckCalibrationData;
                 }
@@ -135,7 +135,7 @@ namespace ZMouseCalibrator
                 if (resetAreaResult.Result != GeneralControlResult.Success)
                 {
                     Log.Error($"Failed to reset factory data area: {Enum.GetName(typeof(GeneralControlResult), resetAreaResult.Result)}");
-                    if (resetAreaResult.Result == GeneralControlResult.ExceptionInSendDataMethod)
+                    if (resetAreaResult.Result == GeneralControlResult.ClientException)
                         Log.Error(resetAreaResult.Exception.Message);
                     return CalibrationResult.FailedToResetFactoryChangeableArea;
                 }
@@ -149,7 +149,7 @@ namespace ZMouseCalibrator
                 if (softwareResetResult.Result != GeneralControlResult.Success)
                 {
                     Log.Error($"Failed to reset mouse: {Enum.GetName(typeof(GeneralControlResult), softwareResetResult.Result)}");
-                    if (softwareResetResult.Result == GeneralControlResult.ExceptionInSendDataMethod)
+                    if (softwareResetResult.Result == GeneralControlResult.ClientException)
                         Log.Error(softwareResetResult.Exception.Message);
                     return CalibrationResult.FailedToResetMouse;
                 }
@@ -179,7 +179,7 @@ namespace ZMouseCalibrator
                 if (cpuidResult.Result != GeneralControlResult.Success)
                 {
                     Log.Error($"Failed to get CPUID second time: {Enum.GetName(typeof(GeneralControlResult), cpuidResult.Result)}");
-                    if (cpuidResult.Result == GeneralControlResult.ExceptionInSendDataMethod)
+                    if (cpuidResult.Result == GeneralControlResult.ClientException)
                         Log.Error(cpuidResult.Exception.Message);
                     return CalibrationResult.FailedToGetCpuId;
                 }
@@ -203,7 +203,7 @@ namespace ZMouseCalibrator
                     if (setForceDataResult.Result != GeneralControlResult.Success)
                     {
                         Log.Error($"Failed to Write F Cal data: {Enum.GetName(typeof(GeneralControlResult), setForceDataResult.Result)}");
-                        if (setForceDataResult.Result == GeneralControlResult.ExceptionInSendDataMethod)
+                        if (setForceDataResult.Result == GeneralControlResult.ClientException)
                             Log.Error(setForceDataResult.Exception.Message);
                         return CalibrationResult.FailedToWriteAndVerifyForceData;
                     }
@@ -213,7 +213,7 @@ namespace ZMouseCalibrator
                     if (getForceDataResult.Result != GeneralControlResult.Success)
                     {
                         Log.Error($"Failed to read F Cal data for verify: {Enum.GetName(typeof(GeneralControlResult), getForceDataResult.Result)}");
-                        if (getForceDataResult.Result == GeneralControlResult.ExceptionInSendDataMethod)
+                        if (getForceDataResult.Result == GeneralControlResult.ClientException)
                             Log.Error(getForceDataResult.Exception.Message);
                         return CalibrationResult.FailedToWriteAndVerifyForceData;
                     }
@@ -243,7 +243,7 @@ namespace ZMouseCalibrator
                 if (calibrationResult.Result != GeneralControlResult.Success)
                 {
                     Log.Error($"Failed to calibrate IMU: {Enum.GetName(typeof(GeneralControlResult), calibrationResult.Result)}");
-                    if (calibrationResult.Result == GeneralControlResult.ExceptionInSendDataMethod)
+                    if (calibrationResult.Result == GeneralControlResult.ClientException)
                         Log.Error(calibrationResult.Exception.Message);
                     return CalibrationResult.FailedCalibrateImu;
                 }
@@ -254,7 +254,7 @@ namespace ZMouseCalibrator
                 if (finalResetResult.Result != GeneralControlResult.Success)
                 {
                     Log.Error($"Failed to reset mouse second time: {Enum.GetName(typeof(GeneralControlResult), finalResetResult.Result)}");
-                    if (finalResetResult.Result == GeneralControlResult.ExceptionInSendDataMethod)
+                    if (finalResetResult.Result == GeneralControlResult.ClientException)
                         Log.Error(finalResetResult.Exception.Message);
                     return CalibrationResult.FailedToResetMouse;
                 }
@@ -368,7 +368,7 @@ namespace ZMouseCalibrator
             if (cpuidResult.Result != GeneralControlResult.Success)
             {
                 Log.Error($"Failed to read CPUID for F Cal backup check: {Enum.GetName(typeof(GeneralControlResult), cpuidResult.Result)}");
-                if (cpuidResult.Result == GeneralControlResult.ExceptionInSendDataMethod)
+                if (cpuidResult.Result == GeneralControlResult.ClientException)
                     Log.Error(cpuidResult.Exception.Message);
                 return;
             }
@@ -393,7 +393,7 @@ namespace ZMouseCalibrator
                     if (setForceDataResult.Result != GeneralControlResult.Success)
                     {
                         Log.Error($"Failed to Write F Cal data while recovering from file: {Enum.GetName(typeof(GeneralControlResult), setForceDataResult.Result)}");
-                        if (setForceDataResult.Result == GeneralControlResult.ExceptionInSendDataMethod)
+                        if (setForceDataResult.Result == GeneralControlResult.ClientException)
                             Log.Error(setForceDataResult.Exception.Message);
                         return;
                     }
@@ -403,7 +403,7 @@ namespace ZMouseCalibrator
                     if (getForceDataResult.Result != GeneralControlResult.Success)
                     {
                         Log.Error($"Failed to read F Cal data for verify while recovering from file: {Enum.GetName(typeof(GeneralControlResult), getForceDataResult.Result)}");
-                        if (getForceDataResult.Result == GeneralControlResult.ExceptionInSendDataMethod)
+                        if (getForceDataResult.Result == GeneralControlResult.ClientException)
                             Log.Error(getForceDataResult.Exception.Message);
                         return;
                     }
