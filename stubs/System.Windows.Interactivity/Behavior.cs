@@ -1,0 +1,25 @@
+// Stand-in for System.Windows.Interactivity.Behavior<T> (not served here), written from the behaviours in 003:
+// Attach sets AssociatedObject and calls OnAttached, Detach calls OnDetaching and clears it.
+namespace System.Windows.Interactivity
+{
+    public abstract class Behavior<T> : DependencyObject where T : DependencyObject
+    {
+        protected T AssociatedObject { get; private set; }
+
+        public void Attach(DependencyObject dependencyObject)
+        {
+            AssociatedObject = (T)dependencyObject;
+            OnAttached();
+        }
+
+        public void Detach()
+        {
+            OnDetaching();
+            AssociatedObject = null;
+        }
+
+        protected virtual void OnAttached() { }
+
+        protected virtual void OnDetaching() { }
+    }
+}
