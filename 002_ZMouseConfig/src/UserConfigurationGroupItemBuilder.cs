@@ -155,9 +155,9 @@ namespace ZMouseConfig
             actionMappingItemButtonLeftForceRegionToggle.DeactivationOutputActionItems.Add(new DoNothingOutputActionItem());
             // Nested under the button toggle so the haptic pulse belongs to the left button
             // mapping.
+            userConfigurationGroupItem.ActionMappings.Add(actionMappingItemButtonLeft);
             actionMappingItemButtonLeft.Children.Add(actionMappingItemButtonLeftForceRegionToggle);
             // ButtonId 0 is shared by press and release, so the two must always change together.
-            userConfigurationGroupItem.ActionMappings.Add(actionMappingItemButtonLeft);
 
             // INPUT_ACTION_MAPPING button right.
             ActionMappingItem actionMappingItemButtonRight = new ActionMappingItem()
@@ -195,9 +195,9 @@ namespace ZMouseConfig
             // Act - Deactivate, do nothing on release.
             actionMappingItemButtonRightForceRegionToggle.DeactivationOutputActionItems.Add(new DoNothingOutputActionItem());
             // Nested under the right button toggle.
+            userConfigurationGroupItem.ActionMappings.Add(actionMappingItemButtonRight);
             actionMappingItemButtonRight.Children.Add(actionMappingItemButtonRightForceRegionToggle);
             // ButtonId 1 is used for right, following left at 0.
-            userConfigurationGroupItem.ActionMappings.Add(actionMappingItemButtonRight);
 
             // INPUT_ACTION_MAPPING button middle.
             ActionMappingItem actionMappingItemButtonMiddle = new ActionMappingItem()
@@ -243,9 +243,9 @@ namespace ZMouseConfig
             // Act - Deactivate, do nothing on release.
             actionMappingItemButtonMiddleForceRegionToggle.DeactivationOutputActionItems.Add(new DoNothingOutputActionItem());
             // Nested under the middle button toggle.
+            userConfigurationGroupItem.ActionMappings.Add(actionMappingItemButtonMiddle);
             actionMappingItemButtonMiddle.Children.Add(actionMappingItemButtonMiddleForceRegionToggle);
             // ButtonId 2 is used for middle.
-            userConfigurationGroupItem.ActionMappings.Add(actionMappingItemButtonMiddle);
 
             // INPUT_ACTION_MAPPING scroll down.
             ActionMappingItem actionMappingItemScrollDown = new ActionMappingItem()
@@ -390,10 +390,10 @@ namespace ZMouseConfig
             // Act - Deactivate, do nothing on release.
             actionMappingItemFingertipLeftButtonForceRegionToggle.DeactivationOutputActionItems.Add(new DoNothingOutputActionItem());
             // Nested under the fingertip left toggle.
+            userConfigurationGroupItem.ActionMappings.Add(actionMappingItemFingertipLeftButton);
             actionMappingItemFingertipLeftButton.Children.Add(actionMappingItemFingertipLeftButtonForceRegionToggle);
             // The fingertip buttons are the only do-nothing buttons that also carry a force region
             // child.
-            userConfigurationGroupItem.ActionMappings.Add(actionMappingItemFingertipLeftButton);
 
             // INPUT_ACTION_MAPPING zmouse fingertip right.
             ActionMappingItem actionMappingItemFingertipRightButton = new ActionMappingItem()
@@ -423,10 +423,10 @@ namespace ZMouseConfig
             // Act - Deactivate, do nothing on release.
             actionMappingItemFingertipRightButtonForceRegionToggle.DeactivationOutputActionItems.Add(new DoNothingOutputActionItem());
             // Nested under the fingertip right toggle.
+            userConfigurationGroupItem.ActionMappings.Add(actionMappingItemFingertipRightButton);
             actionMappingItemFingertipRightButton.Children.Add(actionMappingItemFingertipRightButtonForceRegionToggle);
             // Appended after fingertip left, keeping the left-then-right order used for the other
             // buttons.
-            userConfigurationGroupItem.ActionMappings.Add(actionMappingItemFingertipRightButton);
 
             // INPUT_ACTION_MAPPING zmouse trigger left push.
             ActionMappingItem actionMappingItemTrigLeftPushButton = new ActionMappingItem()

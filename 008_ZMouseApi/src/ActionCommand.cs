@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using ZMouseApi.Reports;
-using ZMouseConfig.Type;
 using ZMouseConfig.Types;
 
 namespace ZMouseApi

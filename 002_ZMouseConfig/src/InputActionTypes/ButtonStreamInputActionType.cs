@@ -17,7 +17,7 @@ namespace ZMouseConfig.InputActionTypes
         /// <summary>
         /// Throws if Button is null, so check IsValid before encoding.
         /// </summary>
-        public override IEnumerable<byte> Parameters => new[] {Button.Id};
+        public override IEnumerable<byte> Parameters => new[] {(byte) Button.Id};
 
         /// <summary>
         /// Only buttons from the known set are accepted.

@@ -20,7 +20,7 @@ namespace ZMouseConfig.InputActionTypes
         /// <summary>
         /// Two bytes: button id then active state. Throws on a null Button.
         /// </summary>
-        public override IEnumerable<byte> Parameters => new[] {Button.Id, (byte) ActiveState};
+        public override IEnumerable<byte> Parameters => new[] {(byte) Button.Id, (byte) ActiveState};
 
         public override bool IsValid => (Button != null) && ZMouseButton.AllZMouseButtons.Contains(Button) &&
                                         Enum.IsDefined(typeof(InputActionEnums.ActiveStateOption), ActiveState);

@@ -33,7 +33,7 @@ namespace ZMouseConfig.InputActionTypes
         /// range's bytes.
         /// </summary>
         public override IEnumerable<byte> Parameters =>
-            new[] {Button.Id}.Concat(new[] {RangeOptions.GetByteValue((byte) Ranges.Count)}).Concat(Ranges.SelectMany(r => r.GetBytes()));
+            new[] {(byte) Button.Id}.Concat(new[] {RangeOptions.GetByteValue((byte) Ranges.Count)}).Concat(Ranges.SelectMany(r => r.GetBytes()));
 
         /// <summary>
         /// Mirrored needs exactly one range; otherwise one or two are allowed.

@@ -34,7 +34,7 @@ namespace ZMouseConfig.InputActionTypes
         /// <summary>
         /// Layout: button id, region bytes, direction byte. Throws on a null Button.
         /// </summary>
-        public override IEnumerable<byte> Parameters => new[] {Button.Id}.Concat(Region.GetBytes()).Concat(new[] {(byte) Direction});
+        public override IEnumerable<byte> Parameters => new[] {(byte) Button.Id}.Concat(Region.GetBytes()).Concat(new[] {(byte) Direction});
 
         /// <summary>
         /// Button has no default here, so a new item is invalid until one is set.

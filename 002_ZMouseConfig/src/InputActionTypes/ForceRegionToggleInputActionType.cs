@@ -37,7 +37,7 @@ namespace ZMouseConfig.InputActionTypes
         /// Layout: button id, region bytes, direction byte, active state byte.
         /// </summary>
         public override IEnumerable<byte> Parameters =>
-            new[] {Button.Id}.Concat(Region.GetBytes()).Concat(new[] {(byte) Direction, (byte) ActiveState});
+            new[] {(byte) Button.Id}.Concat(Region.GetBytes()).Concat(new[] {(byte) Direction, (byte) ActiveState});
 
         /// <summary>
         /// The enum checks come first; Button is checked for null before use.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using ZMouseConfig.Definitions;
 using ZMouseConfig.SubTypes;
 
 namespace ZMouseConfig.Items

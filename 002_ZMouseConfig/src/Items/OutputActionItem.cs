@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 
 using ZMouseConfig.OutputActionItems;
 using ZMouseConfig.SubTypes;
-using ZMouseConfig.Type;
 using ZMouseConfig.Types;
 
 namespace ZMouseConfig.Items

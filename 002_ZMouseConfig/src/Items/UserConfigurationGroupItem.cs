@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
-using ZMouseConfig.Definitions;
 using ZMouseConfig.OutputActionItems;
 using ZMouseConfig.SubTypes;
 

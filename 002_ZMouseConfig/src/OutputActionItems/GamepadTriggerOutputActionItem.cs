@@ -15,7 +15,7 @@ namespace ZMouseConfig.OutputActionItems
 
         public IList<PercentageRange> Ranges { get; } = new List<PercentageRange>();
         public override DataType DataType => DataType.OneRangeAndRangeInstance;
-        public override OutputActionTypeId TypeId => OutputActionTypeId.JoystickXorYSlider;
+        public override OutputActionTypeId TypeId => OutputActionTypeId.GamepadTrigger;
 
         public bool Mirrored
         {

@@ -6,8 +6,8 @@ using System;
 using System.Collections.Generic;
 using ZMouseConfig.Items;
 using ZMouseConfig.SubTypes;
-using ZMouseConfig.Type;
-using static ZMouseConfig.OutputActionEnums;
+using ZMouseConfig.Types;
+using ZMouseConfig.OutputActionEnums;
 
 namespace ZMouseConfig.OutputActionItems
 {

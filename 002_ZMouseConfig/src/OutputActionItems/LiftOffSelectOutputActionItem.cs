@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using ZMouseConfig.Items;
 using ZMouseConfig.SubTypes;
-using static ZMouseConfig.OutputActionEnums;
+using ZMouseConfig.OutputActionEnums;
 
 namespace ZMouseConfig.OutputActionItems
 {

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using ZMouseConfig.Items;
 using ZMouseConfig.SubTypes;
 using ZMouseConfig.Types;
-using static ZMouseConfig.OutputActionEnums;
+using ZMouseConfig.OutputActionEnums;
 
 namespace ZMouseConfig.OutputActionItems
 {

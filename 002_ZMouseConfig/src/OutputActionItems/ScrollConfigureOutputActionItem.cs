@@ -4,7 +4,7 @@
 using System.Collections.Generic;
 using ZMouseConfig.Items;
 using ZMouseConfig.SubTypes;
-using static ZMouseConfig.OutputActionEnums;
+using ZMouseConfig.OutputActionEnums;
 
 namespace ZMouseConfig.OutputActionItems
 {

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZMouseConfig.Items;
 using ZMouseConfig.SubTypes;
-using static ZMouseConfig.OutputActionEnums;
+using ZMouseConfig.OutputActionEnums;
 
 namespace ZMouseConfig.OutputActionItems
 {

@@ -1,11 +1,12 @@
 /*
- * Byte-backed value kinds numbered 0 to 8, with Any last.
+ * Byte-backed value kinds numbered 0 to 8, with Any last. None is the Trigger kind, which carries no data.
  */
 namespace ZMouseConfig.SubTypes
 {
     public enum DataType : byte
     {
         Trigger,
+        None = Trigger,
         OneCount,
         TwoCount,
         OneRange,
