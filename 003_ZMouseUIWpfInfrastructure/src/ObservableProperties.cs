@@ -1,4 +1,5 @@
 using System;
+using System.Linq.Expressions;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Windows;
@@ -43,6 +44,15 @@ namespace ZMouseUI.WpfInfrastructure
 
   public class BindableBaseExtender : BindableBase
   {
+    /// <summary>
+    /// As below, with the backing property named by an expression such as () => item.Mode.
+    /// </summary>
+    public void SetProperty<TContainingObject, TProperty>(TContainingObject containingObject, Expression<Func<TProperty>> backingProperty, TProperty value,
+      [CallerMemberName] string propertyName = null)
+    {
+      SetProperty(containingObject, ((MemberExpression)backingProperty.Body).Member.Name, value, propertyName);
+    }
+
     /// <summary>
     /// Writes the named property of containingObject through reflection and raises PropertyChanged
     /// for propertyName, which defaults to the calling member. backingPropertyName must match a

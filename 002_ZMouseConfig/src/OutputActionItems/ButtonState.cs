@@ -1,5 +1,6 @@
 /*
- * Button action states, numbered 0 to 2 from Tap.
+ * Button action states, numbered 0 to 2 from Tap. The other names are those the editor's
+ * models use for the same states.
  */
 namespace ZMouseConfig.OutputActionItems
 {
@@ -7,6 +8,13 @@ namespace ZMouseConfig.OutputActionItems
     {
         Tap,
         UpOff,
-        DownOn
+        DownOn,
+        Toggle = Tap,
+        Up = Tap,
+        Release = UpOff,
+        KeyUp = UpOff,
+        PartiallyDown = UpOff,
+        Press = DownOn,
+        Down = DownOn
     }
 }

@@ -1,5 +1,5 @@
 /*
- * Byte-backed value kinds numbered 0 to 8, with Any last. None is the Trigger kind, which carries no data.
+ * Byte-backed value kinds numbered 0 to 8, with Any last. None and Toggle name the Trigger kind, which carries no data.
  */
 namespace ZMouseConfig.SubTypes
 {
@@ -7,6 +7,7 @@ namespace ZMouseConfig.SubTypes
     {
         Trigger,
         None = Trigger,
+        Toggle = Trigger,
         OneCount,
         TwoCount,
         OneRange,

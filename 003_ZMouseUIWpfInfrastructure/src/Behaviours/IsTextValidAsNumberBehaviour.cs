@@ -14,7 +14,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interactivity;
-using WpfInfrastructure;
 
 namespace ZMouseUI.WpfInfrastructure.Behaviours
 {

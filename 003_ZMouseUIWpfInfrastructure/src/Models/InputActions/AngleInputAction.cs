@@ -1,4 +1,3 @@
-using ZMouseConfig.Helpers;
 using ZMouseConfig.InputActionEnums;
 using ZMouseConfig.InputActionTypes;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ZMouseConfig;
 using ZMouseConfig.InputActionEnums;
 using ZMouseConfig.InputActionTypes;
 

@@ -33,7 +33,7 @@ namespace ZMouseUI.WpfInfrastructure.Models.OutputActions
 
         public List<PercentageRange> Ranges
         {
-            get { return this.XboxStickOutputActionItem.Ranges; }
+            get { return (List<PercentageRange>)this.XboxStickOutputActionItem.Ranges; }
             // Adding or removing entries in the returned list raises no change; only assigning a
             // new list does.
             set { this.SetProperty(this.XboxStickOutputActionItem, nameof(this.XboxStickOutputActionItem.Ranges), value, nameof(this.Ranges)); }

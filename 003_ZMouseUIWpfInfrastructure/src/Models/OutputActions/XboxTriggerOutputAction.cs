@@ -33,7 +33,7 @@ namespace ZMouseUI.WpfInfrastructure.Models.OutputActions
 
         public List<PercentageRange> Ranges
         {
-            get { return this.XboxTriggerOutputActionItem.Ranges; }
+            get { return (List<PercentageRange>)this.XboxTriggerOutputActionItem.Ranges; }
             // Only assigning a new list raises a change; editing the list in place stays silent.
             set { this.SetProperty(this.XboxTriggerOutputActionItem, nameof(this.XboxTriggerOutputActionItem.Ranges), value, nameof(this.Ranges)); }
         }

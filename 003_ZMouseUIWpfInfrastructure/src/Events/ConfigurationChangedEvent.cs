@@ -1,0 +1,7 @@
+using Prism.Events;
+
+namespace ZMouseUI.WpfInfrastructure.Events
+{
+    public class ConfigurationChangedEvent : PubSubEvent
+    { }
+}
