@@ -7,6 +7,7 @@ namespace ZMouseConfig.InputActionEnums
     public enum InputActionTypeId : byte
     {
         ButtonToggle = 0,
+        Button = ButtonToggle,
         MouseLeftButton = ButtonToggle,
         ButtonStream = 1,
         KeyboardToggle = 2,
@@ -14,8 +15,10 @@ namespace ZMouseConfig.InputActionEnums
         Scroll = 4,
         WheelStream = Scroll,
         Surface = 5,
+        RelativeMousePointerMovement = Surface,
         MouseCoordinateToggle = Surface,
         SurfaceCombined = 6,
+        MousePointerMovement = SurfaceCombined,
         MouseCombined = SurfaceCombined,
         SurfaceAbsoluteRange = 7,
         SurfaceAbsoluteRegionStream = 8,
@@ -24,15 +27,20 @@ namespace ZMouseConfig.InputActionEnums
         ForceRangeStream = ForceRange,
         ForceRegionStream = 11,
         ForceRegionToggle = 12,
+        ForceSqueeze = ForceRegionToggle,
         ImuAngleRange = 13,
+        NormalizedJoystickAngularMeasurement = ImuAngleRange,
         ImuAngleRangeStream = ImuAngleRange,
         ImuAngleRegionStream = 14,
+        ZAngle = ImuAngleRegionStream,
         ImuAngleRegionToggle = 15,
+        Angle = ImuAngleRegionToggle,
         AuxDeviceStream = 16,
         AuxControlStream = AuxDeviceStream,
         AuxDeviceToggle = 17,
         AuxControlToggle = AuxDeviceToggle,
         SystemEvent = 18,
+        System = SystemEvent,
         SystemEventToggle = SystemEvent
     }
 

@@ -1,6 +1,8 @@
 // Stand-in for Prism.Interactivity.InteractionRequest (Prism is not served here), written from the calls
-// in 003 and 005: Raise hands the notification and the callback to whoever listens on Raised (the view).
+// in 003 and 005: Raise hands the notification and the callback to whoever listens on Raised (the view);
+// RaiseAsync completes when that callback runs.
 using System;
+using System.Threading.Tasks;
 
 namespace Prism.Interactivity.InteractionRequest
 {
@@ -53,6 +55,16 @@ namespace Prism.Interactivity.InteractionRequest
         public void Raise(T context, Action<T> callback)
         {
             Raised?.Invoke(this, new InteractionRequestedEventArgs(context, () => callback?.Invoke(context)));
+        }
+    }
+
+    public static class InteractionRequestExtensions
+    {
+        public static Task<T> RaiseAsync<T>(this InteractionRequest<T> request, T context) where T : INotification
+        {
+            var answered = new TaskCompletionSource<T>();
+            request.Raise(context, answered.SetResult);
+            return answered.Task;
         }
     }
 }

@@ -245,7 +245,12 @@ namespace ZMouseConfig.Items
         /// </summary>
         public UserConfigurationGroupItem Clone()
         {
-            var ret = new UserConfigurationGroupItem();
+            // The copy keeps the names and dates but gets its own Id.
+            var ret = new UserConfigurationGroupItem
+            {
+                Name = Name, ShortName = ShortName, Description = Description, CreationUser = CreationUser,
+                ModificationUser = ModificationUser, CreationDate = CreationDate, ModificationDate = ModificationDate
+            };
 
             foreach (var actionMappingItem in ActionMappings)
             {

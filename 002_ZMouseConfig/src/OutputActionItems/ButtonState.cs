@@ -15,6 +15,8 @@ namespace ZMouseConfig.OutputActionItems
         KeyUp = UpOff,
         PartiallyDown = UpOff,
         Press = DownOn,
-        Down = DownOn
+        Down = DownOn,
+        Checked = DownOn,
+        Unchecked = UpOff
     }
 }

@@ -8,7 +8,6 @@ using Prism.Commands;
 using Prism.Events;
 using Prism.Mvvm;
 using Prism.Regions;
-using QuasaNo.Annotations;
 using QuasaNo.Events;
 using QuasaNo.Factories;
 using QuasaNo.Models.CompositeOutputActions;
@@ -19,15 +18,14 @@ using ZMouseConfig.InputActionEnums;
 using ZMouseConfig.InputActionTypes;
 using ZMouseConfig.Items;
 using ZMouseConfig.OutputActionEnums;
-using ZMouseConfig.OutputActionTypes;
 using ZMouseConfig.SubTypes;
+using ZMouseUI.WpfInfrastructure;
 using ZMouseUI.WpfInfrastructure.Events;
-using ZMouseUI.WpfInfrastructure.Factories;
 using ZMouseUI.WpfInfrastructure.Models;
 using ZMouseUI.WpfInfrastructure.Models.InputActions;
 using ZMouseUI.WpfInfrastructure.Models.OutputActions;
 using ZMouseUI.WpfInfrastructure.Resources;
-using ZMouseUI.WpfInfrastructure.UiConstants;
+using static ZMouseUI.WpfInfrastructure.UiConstants;
 
 namespace QuasaNo.Models
 {

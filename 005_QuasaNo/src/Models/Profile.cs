@@ -9,6 +9,7 @@ using ZMouseConfig.Items;
 using ZMouseConfig.InputActionEnums;
 using ZMouseConfig.InputActionTypes;
 using ZMouseConfig.SubTypes;
+using ZMouseUI.WpfInfrastructure;
 using ZMouseUI.WpfInfrastructure.Events;
 using ZMouseUI.WpfInfrastructure.Models;
 

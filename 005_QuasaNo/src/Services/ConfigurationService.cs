@@ -13,7 +13,7 @@ using ZMouseApi.Results;
 using ZMouseConfig;
 using ZMouseUI.WpfInfrastructure.Models;
 using ZMouseUI.WpfInfrastructure.Resources;
-using Configuration = ZMouseUI.WpfInfrastructure.Models.Configuration;
+using Configuration = ZMouseUI.WpfInfrastructure.Configuration;
 
 namespace QuasaNo.Services
 {

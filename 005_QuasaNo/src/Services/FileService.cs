@@ -10,7 +10,7 @@ using log4net;
 using ZMouseConfig;
 using ZMouseUI.WpfInfrastructure.Models;
 using ZMouseUI.WpfInfrastructure.Resources;
-using Configuration = ZMouseUI.WpfInfrastructure.Models.Configuration;
+using Configuration = ZMouseUI.WpfInfrastructure.Configuration;
 
 namespace QuasaNo.Services
 {

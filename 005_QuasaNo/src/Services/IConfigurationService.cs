@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using ZMouseUI.WpfInfrastructure.Models;
+using ZMouseUI.WpfInfrastructure;
 
 namespace QuasaNo.Services
 {

@@ -1,5 +1,5 @@
 using QuasaNo.Models;
-using ZMouseUI.WpfInfrastructure.Models;
+using ZMouseUI.WpfInfrastructure;
 
 namespace QuasaNo.Services
 {

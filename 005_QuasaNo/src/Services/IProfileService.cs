@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using QuasaNo.Models;
 using ZMouseConfig.SubTypes;
 using ZMouseConfig.Types;
-using ZMouseUI.WpfInfrastructure.Models;
+using ZMouseUI.WpfInfrastructure;
 
 namespace QuasaNo.Services
 {

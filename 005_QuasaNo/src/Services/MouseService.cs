@@ -19,6 +19,7 @@ using ZMouseCalibrator;
 using ZMouseConfig.Types;
 using ZMouseUI.WpfInfrastructure;
 using ZUpgradeManager;
+using CaldeRel;
 
 namespace QuasaNo.Services
 {
@@ -102,19 +103,19 @@ namespace QuasaNo.Services
                   _zeeMouse.ZeeMouseRemoved += ZeeMouseRemoved;
 
                   var setOptionsResult = await _zeeMouse.SetOptionAsync(SetOptionCommand.EventsGroup.InputEnable(false, false));
-                  if (setOptionsResult.Result != GeneralControlResult.RequestSuccessful)
+                  if (setOptionsResult.Result != GeneralControlResult.Success)
                   {
                      Log.Error($"Failed to set user input reports to off: {Enum.GetName(typeof(GeneralControlResult), setOptionsResult.Result)}");
                   }
 
                   var setDebug = await _zeeMouse.SetOptionAsync(SetOptionCommand.SystemGroup.DebugEnable(true));
-                  if (setDebug.Result != GeneralControlResult.RequestSuccessful)
+                  if (setDebug.Result != GeneralControlResult.Success)
                   {
                      Log.Error($"Failed to set debug reports to on: {Enum.GetName(typeof(GeneralControlResult), setDebug.Result)}");
                   }
 
                   var resetResult = await _zeeMouse.GetOptionAsync<GetOptionResult>(GetOptionCommand.SystemGroup.ResetInformation);
-                  if (resetResult.Result == GeneralControlResult.RequestSuccessful && resetResult.DataPayload.Count >= 3)
+                  if (resetResult.Result == GeneralControlResult.Success && resetResult.DataPayload.Count >= 3)
                   {
                      Log.Info($"Mouse Reset Information: 0x{resetResult.DataPayload[0]:x2} 0x{resetResult.DataPayload[1]:x2} 0x{resetResult.DataPayload[2]:x2}");
                   }
@@ -198,7 +199,7 @@ namespace QuasaNo.Services
             return;
 
          var result = await _zeeMouse.GetOptionAsync<ConfigDataInfoResult>(GetOptionCommand.UserConfigurationGroup.ConfigDataInfo);
-         if (result.Result == GeneralControlResult.RequestSuccessful)
+         if (result.Result == GeneralControlResult.Success)
          {
             var minSize = (double)Math.Min(result.MaxFlashConfigSize, result.MaxRamConfigSize);
             var percentUsed = ((double)configBytes.Length / minSize) * 100;
@@ -220,7 +221,7 @@ namespace QuasaNo.Services
       public async Task<bool> SaveRamToFlash()
       {
          var result = await _zeeMouse.ActionAsync(ActionCommand.UserConfigurationGroup.SaveRamToFlash());
-         return result.Result == GeneralControlResult.RequestSuccessful;
+         return result.Result == GeneralControlResult.Success;
       }
 
       public SystemInformation GetSystemInformation()
@@ -246,23 +247,23 @@ namespace QuasaNo.Services
       public async Task<bool> HasMouseBeenFactoryReset()
       {
          GetOptionBoolResult result = await _zeeMouse.GetOptionAsync<GetOptionBoolResult>(GetOptionCommand.SystemGroup.ForceUserConfigResetOccured);
-         if (result.Result != GeneralControlResult.RequestSuccessful)
+         if (result.Result != GeneralControlResult.Success)
          {
             Log.Error($"Flash Config Data Read Failed: {Enum.GetName(typeof(GeneralControlResult), result.Result)}{result.Exception}");
          }
 
-         return result.Result == GeneralControlResult.RequestSuccessful && result.PayloadValue;
+         return result.Result == GeneralControlResult.Success && result.PayloadValue;
       }
 
       public async Task<bool> HasMouseHadConfigWrittenToFlash()
       {
          GetOptionResult result = await _zeeMouse.GetOptionAsync<GetOptionResult>(GetOptionCommand.UserConfigurationGroup.FlashConfigData);
-         if (result.Result != GeneralControlResult.RequestSuccessful)
+         if (result.Result != GeneralControlResult.Success)
          {
             Log.Error($"Flash Config Data Read Failed: {Enum.GetName(typeof(GeneralControlResult), result.Result)}{result.Exception}");
          }
 
-         return result.Result == GeneralControlResult.RequestSuccessful && result.DataPayload.Count != 0;
+         return result.Result == GeneralControlResult.Success && result.DataPayload.Count != 0;
       }
 
       public async Task<bool> ShouldPromptToResaveConfig()

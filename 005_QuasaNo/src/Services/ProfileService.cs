@@ -15,10 +15,10 @@ using ZMouseConfig.OutputActionItems;
 using ZMouseConfig.SubTypes;
 using ZMouseConfig.Types;
 using ZMouseUI.WpfInfrastructure.Events;
-using ZMouseUI.WpfInfrastructure.Models;
+using ZMouseUI.WpfInfrastructure;
 using ZMouseUI.WpfInfrastructure.Models.OutputActions;
 using ZMouseUI.WpfInfrastructure.Resources;
-using static ZMouseConfig.InputActionEnums;
+using ZMouseConfig.InputActionEnums;
 
 using Profile = QuasaNo.Models.Profile;
 using ProfileJumpParameters = ZMouseConfig.Types.ProfileJumpParameters;

@@ -12,11 +12,15 @@ using QuasaNo.Models;
 using QuasaNo.Models.CompositeOutputActions;
 using ZMouseConfig;
 using ZMouseConfig.Items;
+using InputActionEnums = ZMouseConfig.InputActionEnums;
+using OutputActionEnums = ZMouseConfig.OutputActionEnums;
+using OutputActionItems = ZMouseConfig.OutputActionItems;
+using SubTypes = ZMouseConfig.SubTypes;
 using ZMouseUI.WpfInfrastructure.Events;
 using ZMouseUI.WpfInfrastructure.Models;
 using ZMouseUI.WpfInfrastructure.Models.InputActions;
 using ZMouseUI.WpfInfrastructure.Models.OutputActions;
-using ZMouseUI.WpfInfrastructure.UiConstants;
+using static ZMouseUI.WpfInfrastructure.UiConstants;
 
 namespace QuasaNo.ViewModels
 {

@@ -21,8 +21,9 @@ using Prism.Events;
 using Prism.Interactivity.InteractionRequest;
 using Prism.Mvvm;
 using Prism.Regions;
-using JallaRex;
 using JallaRex.Client;
+using TormeVex.Common.DeviceRegistryService.QueryResults;
+using TormeVex.Common.DeviceRegistryService.StatusCodes;
 using QuasaNo.Events;
 using QuasaNo.Models;
 using QuasaNo.Models.CompositeOutputActions;
@@ -54,7 +55,7 @@ namespace QuasaNo.ViewModels
     public class MainWindowViewModel : BindableBase
     {
         private static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
-        private const string DeviceServiceApiUrl = "https://devices.vendor.example/api";
+        private static string DeviceServiceApiUrl => Environment.GetEnvironmentVariable(SecurityKeyService.DeviceServiceUrlVariable) ?? "https://devices.vendor.example/api";
         private const int CurrentDeviceVersion = 185;
         private readonly IEventAggregator _eventAggregator;
         private readonly IFileService _fileService;
@@ -913,8 +914,8 @@ namespace QuasaNo.ViewModels
                                     {
                                         /*< workaround to create a minimal scaffold(s) >*/ 
                                         var config = _configurationService.ReadImportConfiguration(FileService.StarterMappingsFilePath);
-                                        var profile = ProfileService.Create(config.UserConfiguration.RootProfile, shouldResetMirror: true);
-                                        _configurationService.LoadImportConfiguration(FileService.StarterMappingsFilePath, new List<Profile> { profile }, shouldDeleteExistingMappingsInProfile: true);
+                                        var profile = ProfileService.Create(config.UserConfiguration.RootProfile, isRootProfile: true);
+                                        _configurationService.LoadImportConfiguration(FileService.StarterMappingsFilePath, new List<Profile> { profile }, shouldClearExistingMappings: true);
                                         /*< workaround to create a minimal scaffold(s) />*/
                                         ApplyConfiguration();
                                         await SaveUserConfigurationAsync();
@@ -1372,7 +1373,7 @@ namespace QuasaNo.ViewModels
                     Log.Info($"Upgrade attempt failed: {result.ResultString}  {result.Message}");
                     CloseUpgradeProgressWindow();
                     if (result.ResultString ==
-                        UpgradeResult.FailureContactingServer(invokedByUser: true).ResultString)
+                        UpgradeResult.FailureContactingServer(true, null).ResultString)
                     {
                         MessageNotificationInteractionRequest.Raise(new Notification
                         {

@@ -11,6 +11,7 @@ using QuasaNo.Factories;
 using QuasaNo.Models;
 using QuasaNo.Models.CompositeOutputActions;
 using QuasaNo.Services;
+using ZMouseUI.WpfInfrastructure;
 using ZMouseUI.WpfInfrastructure.Events;
 using ZMouseUI.WpfInfrastructure.Models;
 using ZMouseUI.WpfInfrastructure.Models.OutputActions;

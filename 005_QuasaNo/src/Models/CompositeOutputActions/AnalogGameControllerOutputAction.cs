@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using ZMouseUI.WpfInfrastructure;
 using ZMouseUI.WpfInfrastructure.Models.OutputActions;
 using ZMouseUI.WpfInfrastructure.Resources;
-using ZMouseUI.WpfInfrastructure.UiConstants;
+using static ZMouseUI.WpfInfrastructure.UiConstants;
 
 namespace QuasaNo.Models.CompositeOutputActions
 {
@@ -93,7 +93,7 @@ namespace QuasaNo.Models.CompositeOutputActions
         /// </summary>
         public override UserOutputType UserOutputType
         {
-            get { return UserOutputType.AnalogGameControllerOutputAction; }
+            get { return UserOutputType.GameController; }
         }
 
         /// <summary>

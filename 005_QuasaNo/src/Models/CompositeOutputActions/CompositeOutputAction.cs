@@ -7,7 +7,7 @@ using ZMouseConfig.Items;
 using ZMouseConfig.OutputActionItems;
 using ZMouseUI.WpfInfrastructure.Events;
 using ZMouseUI.WpfInfrastructure.Models.OutputActions;
-using ZMouseUI.WpfInfrastructure.UiConstants;
+using static ZMouseUI.WpfInfrastructure.UiConstants;
 
 namespace QuasaNo.Models.CompositeOutputActions
 {
@@ -97,22 +97,20 @@ namespace QuasaNo.Models.CompositeOutputActions
         {
             switch (userOutputType)
             {
-                case UserOutputType.Do_Nothing:
+                case UserOutputType.DoNothing:
                     throw new NotImplementedException();
-                case UserOutputType.Keyboard_Media_Key:
+                case UserOutputType.KeyboardAndMedia:
                     return new KeyboardAndMediaCompositeOutputAction(actionMapping)
                     {
                         KeyboardKeyOutputAction = (KeyboardKeyOutputAction)Create(OutputActionItem.Create(ZMouseConfig.OutputActionEnums.OutputActionTypeId.Keyboard_Key))
                     };
-                case UserOutputType.Analog_Game_Controller:
+                case UserOutputType.GameController:
                     throw new NotImplementedException();
-                case UserOutputType.Mouse_Click_and_Scroll:
+                case UserOutputType.MouseClicksAndScrolling:
                     throw new NotImplementedException();
-                case UserOutputType.Digital_Game_Controller:
+                case UserOutputType.ProfilesAndSettings:
                     throw new NotImplementedException();
-                case UserOutputType.Profiles_and_Settings:
-                    throw new NotImplementedException();
-                case UserOutputType.Tactile_Feedback:
+                case UserOutputType.TactileFeedback:
                     throw new NotImplementedException();
                 default:
                     throw new ArgumentOutOfRangeException(nameof(userOutputType), userOutputType, null);

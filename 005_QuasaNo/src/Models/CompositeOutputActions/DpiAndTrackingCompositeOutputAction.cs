@@ -23,7 +23,7 @@ namespace QuasaNo.Models.CompositeOutputActions
             set => SetOutputActionProperty(ref _liftOffSelectOutputAction, value);
         }
 
-        public override UiConstants.UserOutputType UserOutputType => UiConstants.UserOutputType.DpiAndTrackingCompositeOutputAction;
+        public override UiConstants.UserOutputType UserOutputType => UiConstants.UserOutputType.DpiAndTracking;
 
         public DpiAndTrackingCompositeOutputAction(ActionMapping actionMapping) : base(actionMapping)
         {

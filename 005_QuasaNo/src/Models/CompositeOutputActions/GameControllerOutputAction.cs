@@ -14,6 +14,6 @@ namespace QuasaNo.Models.CompositeOutputActions
 
         public override OutputActionItem SpecificOutputActionItem => SelectedOutputAction.SpecificOutputActionItem;
         public override string OutputDisplayString => SelectedOutputAction.OutputDisplayString;
-        public UiConstants.UserOutputType UserOutputType => UiConstants.UserOutputType.GameControllerCompositeOutputAction;
+        public UiConstants.UserOutputType UserOutputType => UiConstants.UserOutputType.GameController;
     }
 }

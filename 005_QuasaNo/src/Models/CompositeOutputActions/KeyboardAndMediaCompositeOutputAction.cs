@@ -60,7 +60,7 @@ namespace QuasaNo.Models.CompositeOutputActions
             }
         }
 
-        public override UiConstants.UserOutputType UserOutputType => UiConstants.UserOutputType.KeyboardKeyCompositeOutputAction;
+        public override UiConstants.UserOutputType UserOutputType => UiConstants.UserOutputType.KeyboardAndMedia;
 
         public KeyboardAndMediaCompositeOutputAction(ActionMapping actionMapping) : base(actionMapping)
         {

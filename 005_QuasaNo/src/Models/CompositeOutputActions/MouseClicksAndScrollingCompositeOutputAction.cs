@@ -30,7 +30,7 @@ namespace QuasaNo.Models.CompositeOutputActions
             }
         }
 
-        public override UiConstants.UserOutputType UserOutputType => UiConstants.UserOutputType.MouseClickCompositeOutputAction;
+        public override UiConstants.UserOutputType UserOutputType => UiConstants.UserOutputType.MouseClicksAndScrolling;
 
         public MouseClicksAndScrollingCompositeOutputAction(ActionMapping actionMapping) : base(actionMapping)
         {

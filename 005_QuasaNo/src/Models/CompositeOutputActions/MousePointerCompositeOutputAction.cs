@@ -1,5 +1,5 @@
 using ZMouseUI.WpfInfrastructure.Models.OutputActions;
-using ZMouseUI.WpfInfrastructure.UiConstants;
+using static ZMouseUI.WpfInfrastructure.UiConstants;
 
 namespace QuasaNo.Models.CompositeOutputActions {
     public class MousePointerCompositeOutputAction:CompositeOutputAction{
@@ -14,7 +14,7 @@ namespace QuasaNo.Models.CompositeOutputActions {
             set { SetOutputActionProperty(ref _mousePointerOutputAction, value); }
         }
 
-        public override UserOutputType UserOutputType { get{return UserOutputType.Mouse_Pointer;} }
+        public override UserOutputType UserOutputType { get{return UserOutputType.MousePointerMovement;} }
 
         protected override void UpdateOutputs() {
         }

@@ -52,7 +52,7 @@ namespace QuasaNo.Models.CompositeOutputActions
             set => SetProperty(ref _oledOutputs, value);
         }
 
-        public override UiConstants.UserOutputType UserOutputType => UiConstants.UserOutputType.OledAndLogoCompositeOutputAction;
+        public override UiConstants.UserOutputType UserOutputType => UiConstants.UserOutputType.OledScreenAndLogoBacklight;
 
         public OledScreenAndLogoBacklightCompositeOutputAction(ActionMapping actionMapping) : base(actionMapping)
         {

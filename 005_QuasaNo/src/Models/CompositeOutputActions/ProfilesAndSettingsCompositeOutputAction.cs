@@ -65,7 +65,7 @@ namespace QuasaNo.Models.CompositeOutputActions
             }
         }
 
-        public override UiConstants.UserOutputType UserOutputType => UiConstants.UserOutputType.ProfilesAndSettingsCompositeOutputAction;
+        public override UiConstants.UserOutputType UserOutputType => UiConstants.UserOutputType.ProfilesAndSettings;
 
         public ProfilesAndSettingsCompositeOutputAction(ActionMapping actionMapping) : base(actionMapping)
         {

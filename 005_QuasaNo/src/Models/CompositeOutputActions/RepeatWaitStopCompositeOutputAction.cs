@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using ZMouseUI.WpfInfrastructure.Models.OutputActions;
 using ZMouseUI.WpfInfrastructure.Resources;
-using ZMouseUI.WpfInfrastructure.UiConstants;
+using static ZMouseUI.WpfInfrastructure.UiConstants;
 
 namespace QuasaNo.Models.CompositeOutputActions
 {

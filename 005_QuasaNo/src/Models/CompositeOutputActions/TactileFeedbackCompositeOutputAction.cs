@@ -1,5 +1,5 @@
 using ZMouseUI.WpfInfrastructure.Models.OutputActions;
-using ZMouseUI.WpfInfrastructure.UiConstants;
+using static ZMouseUI.WpfInfrastructure.UiConstants;
 
 namespace QuasaNo.Models.CompositeOutputActions
 {

@@ -1,0 +1,15 @@
+using System.Windows;
+
+namespace QuasaNo.Views.Popups
+{
+    /// <summary>
+    /// Interaction logic for CalibrationProgressWindow.xaml
+    /// </summary>
+    public partial class CalibrationProgressWindow : Window
+    {
+        public CalibrationProgressWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}

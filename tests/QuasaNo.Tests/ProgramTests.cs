@@ -1,0 +1,119 @@
+using System;
+using System.IO;
+using System.Linq;
+using Microsoft.Practices.Unity;
+using Prism.Events;
+using QuasaNo.Factories;
+using QuasaNo.Factories.Factories;
+using QuasaNo.Models;
+using QuasaNo.Services;
+using QuasaNo.ViewModels;
+using Xunit;
+using ZMouseConfig;
+
+namespace QuasaNo.Tests
+{
+    /// <summary>
+    /// The services and factories wired in one Unity container as App.OnStartup wires them, with no
+    /// mouse plugged in.
+    /// </summary>
+    public class ProgramTests : IDisposable
+    {
+        private readonly UnityContainer _container = new UnityContainer();
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "QuasaNo.Tests." + Guid.NewGuid().ToString("N"));
+        private readonly IProfileService _profiles;
+        private readonly IConfigurationService _configuration;
+
+        public ProgramTests()
+        {
+            _container.RegisterType<IEventAggregator, EventAggregator>(new ContainerControlledLifetimeManager());
+            _container.RegisterType<Prism.Regions.IRegionManager, Prism.Regions.RegionManager>(new ContainerControlledLifetimeManager());
+            _container.RegisterType<IProfileFactory, ProfileFactory>(new ContainerControlledLifetimeManager());
+            _container.RegisterType<IActionMappingFactory, ActionMappingFactory>(new ContainerControlledLifetimeManager());
+            _container.RegisterType<IFileService, FileService>(new ContainerControlledLifetimeManager());
+            _container.RegisterType<IProfileService, ProfileService>(new ContainerControlledLifetimeManager());
+            _container.RegisterType<IMouseService, NoMouseService>(new ContainerControlledLifetimeManager());
+            _container.RegisterType<IConfigurationService, ConfigurationService>(new ContainerControlledLifetimeManager());
+            _profiles = _container.Resolve<IProfileService>();
+            _configuration = _container.Resolve<IConfigurationService>();
+
+            _configuration.LoadConfiguration(Path.Combine(_folder, "none.cfg"));
+            _profiles.ApplyConfiguration(_configuration.Configuration);
+            _profiles.SelectProfile(_profiles.RootProfile);
+            _profiles.SetSelectedAddProfileParent(_profiles.RootProfile);
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
+        }
+
+        [Fact]
+        public void ProfilesAreAddedRenamedDuplicatedAndDeleted()
+        {
+            _profiles.AddProfile("Game");
+            var game = _profiles.RootProfile.SubProfiles.Single();
+            var menu = _container.Resolve<ProfileMenuViewModel>();
+            menu.MainWindowViewModel = new MainWindowViewModel(_profiles);
+            menu.MainWindowViewModel.CustomButtonConfirmationInteractionRequest.Raised += (sender, e) =>
+            {
+                ((Prism.Interactivity.InteractionRequest.IConfirmation)e.Context).Confirmed = true;
+                e.Callback();
+            };
+
+            menu.OpenAddSubProfilePopupCommand.Execute(game);
+            menu.AddSubProfileCommand.Execute("Sniper");
+            var sniper = game.SubProfiles.Single();
+            menu.OpenRenameProfilePopupCommand.Execute(sniper);
+            menu.RenameProfileCommand.Execute("Scope");
+            menu.OpenDuplicateProfilePopupCommand.Execute(game);
+            menu.DuplicateProfileCommand.Execute("Game 2");
+
+            Assert.Equal("Scope", sniper.Name);
+            Assert.Same(_profiles.RootProfile.SubProfiles.Last(), _profiles.SelectedProfile);
+            Assert.Equal(new[] { "Game", "Game 2" }, _profiles.RootProfile.SubProfiles.Select(p => p.Name));
+            Assert.Equal("Scope", _profiles.RootProfile.SubProfiles[1].SubProfiles.Single().Name);
+            Assert.Contains(_profiles.ProfileJumpIds, p => p.Key == "Scope" && p.Value.ProfileIndex == 0 && p.Value.SubProfileIndex == 0);
+
+            menu.DeleteProfileCommand.Execute(game);
+
+            Assert.Equal("Game 2", _profiles.RootProfile.SubProfiles.Single().Name);
+        }
+
+        [Fact]
+        public void ProfileNamesMustBeGivenShortAndUnique()
+        {
+            _profiles.AddProfile("Game");
+
+            Assert.False(_profiles.IsValidProfileName(" ", _profiles.RootProfile));
+            Assert.False(_profiles.IsValidProfileName("A name far too long for it", _profiles.RootProfile));
+            Assert.False(_profiles.IsValidProfileName("Game", _profiles.RootProfile));
+            Assert.True(_profiles.IsValidProfileName("Work", _profiles.RootProfile));
+        }
+
+        [Fact]
+        public void ConfigurationIsExportedAndImportedBack()
+        {
+            var file = Path.Combine(_folder, "export.cfg");
+            _configuration.Configuration.UserConfiguration.RootProfile.Groups.Add(new ZMouseConfig.Items.UserConfigurationGroupItem { Name = "Game" });
+
+            _configuration.WriteConfiguration(file);
+            var imported = _configuration.ReadImportConfiguration(file);
+
+            Assert.Equal("Game", imported.UserConfiguration.RootProfile.Groups.Single().Name);
+            Assert.Equal(_configuration.Configuration.UserConfiguration.GetBytes(), imported.UserConfiguration.GetBytes());
+        }
+
+        [Fact]
+        public void ABadFileIsRefusedAndSetAside()
+        {
+            var file = Path.Combine(_folder, "bad.cfg");
+            Directory.CreateDirectory(_folder);
+            File.WriteAllText(file, "json,2,1\n{ not json");
+
+            Assert.ThrowsAny<Exception>(() => _configuration.ReadImportConfiguration(file));
+            Assert.False(File.Exists(file));
+            Assert.Single(Directory.GetFiles(_folder));
+        }
+    }
+}
