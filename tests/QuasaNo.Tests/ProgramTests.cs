@@ -10,6 +10,9 @@ using QuasaNo.Services;
 using QuasaNo.ViewModels;
 using Xunit;
 using ZMouseConfig;
+using ZMouseConfig.InputActionTypes;
+using ZMouseConfig.OutputActionEnums;
+using ZMouseUI.WpfInfrastructure.Models.OutputActions;
 
 namespace QuasaNo.Tests
 {
@@ -78,6 +81,48 @@ namespace QuasaNo.Tests
             menu.DeleteProfileCommand.Execute(game);
 
             Assert.Equal("Game 2", _profiles.RootProfile.SubProfiles.Single().Name);
+        }
+
+        [Fact]
+        public void OverrideMappingsAndTheirOutputActionsAreEdited()
+        {
+            _profiles.AddProfile("Game");
+            var game = _profiles.SelectedProfile;
+            var main = new MainWindowViewModel(_profiles)
+            {
+                CurrentActionMappingFilter = new ActionMappingFilter
+                {
+                    Filter = am => am.ActionMappingItem.InputActionType is ButtonToggleInputActionType toggle && toggle.Button == ZMouseButton.Middle
+                }
+            };
+            var regions = _container.Resolve<Prism.Regions.IRegionManager>();
+            regions.Regions.Add(new Prism.Regions.Region { Name = "MainRegionName", Context = main });
+            var mappings = _container.Resolve<ActionMappingsViewModel>();
+            mappings.ConfirmRemoveOverridingMappingsInteractionRequest.Raised += (sender, e) =>
+            {
+                ((Prism.Interactivity.InteractionRequest.IConfirmation)e.Context).Confirmed = true;
+                e.Callback();
+            };
+
+            mappings.AddOverrideActionMappingsCommand.Execute();
+            var middle = game.ActionMappings.Single();
+            var editor = _container.Resolve<EditOutputActionsViewModel>();
+            editor.ChangeActionMappingCommand.Execute(middle);
+            var before = editor.OutputActions.Count;
+            editor.AddNewOutputActionCommand.Execute();
+            var added = editor.OutputActions.Last();
+            added.DesiredOutputActionTypeId = OutputActionTypeId.MouseButton;
+            editor.ChangeOutputActionTypeCommand.Execute(added);
+
+            Assert.Equal(before + 1, editor.OutputActions.Count);
+            Assert.Equal(OutputActionTypeId.MouseButton, editor.OutputActions.Last().SpecificOutputActionItem.TypeId);
+            Assert.Equal(OutputActionTypeId.MouseButton, middle.ActionMappingItem.ActivationOutputActionItems.Last().TypeId);
+
+            editor.DeleteOutputActionCommand.Execute(editor.OutputActions.Last());
+            Assert.Equal(before, editor.OutputActions.Count);
+
+            mappings.RemoveOverrideActionMappingsCommand.Execute();
+            Assert.Empty(game.ActionMappings);
         }
 
         [Fact]
