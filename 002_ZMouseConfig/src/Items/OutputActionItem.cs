@@ -158,6 +158,36 @@ namespace ZMouseConfig.Items
                     return new KeyboardKeyStringOutputActionItem();
                 case OutputActionEnums.OutputActionTypeId.ConfigureDisplayFlash:
                     return new OledFlashOutputActionItem();
+                case OutputActionEnums.OutputActionTypeId.KeyboardMedia:
+                    return new KeyboardMediaOutputActionItem();
+                case OutputActionEnums.OutputActionTypeId.JoystickHatBool:
+                    return new JoystickHatBoolOutputActionItem();
+                case OutputActionEnums.OutputActionTypeId.GamepadStick:
+                    return new GamepadStickOutputActionItem();
+                case OutputActionEnums.OutputActionTypeId.GamepadTrigger:
+                    return new GamepadTriggerOutputActionItem();
+                case OutputActionEnums.OutputActionTypeId.GamepadButton:
+                    return new GamepadButtonOutputActionItem();
+                case OutputActionEnums.OutputActionTypeId.GamepadDpadBool:
+                    return new GamepadDpadBoolOutputActionItem();
+                case OutputActionEnums.OutputActionTypeId.XboxStick:
+                    return new XboxStickOutputActionItem();
+                case OutputActionEnums.OutputActionTypeId.XboxTrigger:
+                    return new XboxTriggerOutputActionItem();
+                case OutputActionEnums.OutputActionTypeId.XboxButton:
+                    return new XboxButtonOutputActionItem();
+                case OutputActionEnums.OutputActionTypeId.XboxDpadBool:
+                    return new XboxDpadBoolOutputActionItem();
+                case OutputActionEnums.OutputActionTypeId.GameDeviceSelect:
+                    return new GameDeviceSelectOutputActionItem();
+                case OutputActionEnums.OutputActionTypeId.LedPrevious:
+                    return new LedPreviousOutputActionItem();
+                case OutputActionEnums.OutputActionTypeId.OledPrevious:
+                    return new OledPreviousOutputActionItem();
+                case OutputActionEnums.OutputActionTypeId.ImuAnglesZero:
+                    return new ImuAnglesZeroOutputActionItem();
+                case OutputActionEnums.OutputActionTypeId.StopLooping:
+                    return new StopLoopingOutputActionItem();
                 default:
                     throw new ArgumentOutOfRangeException(nameof(id), id, null);
             }
