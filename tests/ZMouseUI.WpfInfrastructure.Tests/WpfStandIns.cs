@@ -1,6 +1,6 @@
 // Test stand-ins for the few WindowsBase/PresentationCore types that the models of 003 and 005 use, so that
-// those models compile into this net10.0 test project (WPF does not run here). Written from those callers:
-// the weak event managers subscribe directly, and a colour is its four bytes.
+// those models compile into the net10.0 test projects of 003 and 005 (WPF does not run here). Written from
+// those callers: the weak event managers subscribe directly, and a colour is its four bytes.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
