@@ -214,20 +214,7 @@ namespace ZMouseDevice
         private static bool IsValidConfiguration(byte[] data)
         {
             return data.Length >= 4 && data.Length <= MaxConfigSize && BitConverter.ToUInt16(data, 0) == 2
-                   && BitConverter.ToUInt16(data, 2) == Crc16Ccitt(data.Skip(4));
-        }
-
-        /// <summary>CRC-16/CCITT (polynomial 0x1021, initial value 0xFFFF, not reflected).</summary>
-        private static ushort Crc16Ccitt(IEnumerable<byte> bytes)
-        {
-            ushort crc = 0xFFFF;
-            foreach (var b in bytes)
-            {
-                crc ^= (ushort)(b << 8);
-                for (var i = 0; i < 8; i++)
-                    crc = (ushort)((crc & 0x8000) != 0 ? crc << 1 ^ 0x1021 : crc << 1);
-            }
-            return crc;
+                   && BitConverter.ToUInt16(data, 2) == NBit.Crc.Crc16Ccitt.Compute(data.Skip(4).ToArray());
         }
 
         private byte Action(int key)
