@@ -46,6 +46,12 @@ namespace QuasaNo.Tests
             _profiles.SetSelectedAddProfileParent(_profiles.RootProfile);
         }
 
+        private static void ConfirmEverything(object sender, Prism.Interactivity.InteractionRequest.InteractionRequestedEventArgs e)
+        {
+            ((Prism.Interactivity.InteractionRequest.IConfirmation)e.Context).Confirmed = true;
+            e.Callback();
+        }
+
         public void Dispose()
         {
             if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
@@ -58,11 +64,7 @@ namespace QuasaNo.Tests
             var game = _profiles.RootProfile.SubProfiles.Single();
             var menu = _container.Resolve<ProfileMenuViewModel>();
             menu.MainWindowViewModel = new MainWindowViewModel(_profiles);
-            menu.MainWindowViewModel.CustomButtonConfirmationInteractionRequest.Raised += (sender, e) =>
-            {
-                ((Prism.Interactivity.InteractionRequest.IConfirmation)e.Context).Confirmed = true;
-                e.Callback();
-            };
+            menu.MainWindowViewModel.CustomButtonConfirmationInteractionRequest.Raised += ConfirmEverything;
 
             menu.OpenAddSubProfilePopupCommand.Execute(game);
             menu.AddSubProfileCommand.Execute("Sniper");
@@ -98,11 +100,7 @@ namespace QuasaNo.Tests
             var regions = _container.Resolve<Prism.Regions.IRegionManager>();
             regions.Regions.Add(new Prism.Regions.Region { Name = "MainRegionName", Context = main });
             var mappings = _container.Resolve<ActionMappingsViewModel>();
-            mappings.ConfirmRemoveOverridingMappingsInteractionRequest.Raised += (sender, e) =>
-            {
-                ((Prism.Interactivity.InteractionRequest.IConfirmation)e.Context).Confirmed = true;
-                e.Callback();
-            };
+            mappings.ConfirmRemoveOverridingMappingsInteractionRequest.Raised += ConfirmEverything;
 
             mappings.AddOverrideActionMappingsCommand.Execute();
             var middle = game.ActionMappings.Single();
