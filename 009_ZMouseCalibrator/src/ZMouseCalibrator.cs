@@ -296,6 +296,7 @@ namespace ZMouseCalibrator
         {
             try
             {
+                Directory.CreateDirectory(GetTempFolderPath());
                 var folder = await FileSystem.Current.GetFolderFromPathAsync(GetTempFolderPath());
                 // ReplaceExisting overwrites any earlier backup for the same CPU id, so each mouse
                 // has at most one file.

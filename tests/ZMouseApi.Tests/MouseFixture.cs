@@ -7,7 +7,8 @@ namespace ZMouseApi.Tests
 {
     /// <summary>
     /// Installs the simulated mouse as HidSharp's device list, makes the lock folder the installer
-    /// would, and points the per-user data folder (the calibration backups) at a temporary folder.
+    /// would, and points the per-user data folder (the calibration backups) at a new temporary
+    /// folder, which the program itself must create.
     /// </summary>
     public class MouseFixture
     {
@@ -20,7 +21,7 @@ namespace ZMouseApi.Tests
             Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Telbedex Driver", "Lock"));
             var dataHome = Path.Combine(Path.GetTempPath(), "zmouse-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
-            BackupFolder = Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "QuasaNo")).FullName;
+            BackupFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "QuasaNo");
         }
     }
 

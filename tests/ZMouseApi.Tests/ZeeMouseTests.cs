@@ -112,6 +112,7 @@ namespace ZMouseApi.Tests
         [Fact]
         public async Task CalibratesAndKeepsTheForceCalibration()
         {
+            if (Directory.Exists(_fixture.BackupFolder)) Directory.Delete(_fixture.BackupFolder, true);
             var before = (await (await OpenAsync()).GetOptionAsync<ForceCalibrationResult>(GetOptionCommand.ForceGroup.CalibrationData)).DataPayload;
             _mouse.Close();
             var calibrator = new ZMouseCalibrator.ZMouseCalibrator();
@@ -135,6 +136,7 @@ namespace ZMouseApi.Tests
             var before = (await mouse.GetOptionAsync<GetOptionResult>(GetOptionCommand.ForceGroup.CalibrationData)).DataPayload;
             var cpuId = (await mouse.GetOptionAsync<GetOptionResult>(GetOptionCommand.SystemGroup.CpuUniqueId)).DataPayload;
             var backup = Enumerable.Range(1, 28).Select(i => (byte)i).ToArray();
+            Directory.CreateDirectory(_fixture.BackupFolder);
             var otherMouses = Path.Combine(_fixture.BackupFolder, "TelbedexFCal00.cal");
             var thisMouses = Path.Combine(_fixture.BackupFolder, $"TelbedexFCal{string.Concat(cpuId.Select(b => b.ToString("x2")))}.cal");
             File.WriteAllBytes(otherMouses, backup);
