@@ -103,13 +103,17 @@ namespace ZMouseConfig.InputActionEnums
         Backwards = Back
     }
 
+    /// <summary>
+    /// MouseConnect and ProfileActivated are the names 005 reads the wake mapping under (its DPI,
+    /// LED and display outputs).
+    /// </summary>
     public enum SystemEventCode : byte
     {
         PowerOn = 0,
-        MouseConnect = 1,
         WakeModeChanged = 2,
-        SleepModeChanged = 3,
-        ProfileActivated = 4
+        MouseConnect = WakeModeChanged,
+        ProfileActivated = WakeModeChanged,
+        SleepModeChanged = 3
     }
 
     public enum ImuAngleType

@@ -124,6 +124,24 @@ namespace QuasaNo.Tests
         }
 
         [Fact]
+        public void AProfileOverridesTheWakeSettingsWithItsOwnDefaultDpiLevel()
+        {
+            _profiles.AddProfile("Game");
+            var game = _profiles.SelectedProfile;
+            var regions = _container.Resolve<Prism.Regions.IRegionManager>();
+            regions.Regions.Add(new Prism.Regions.Region { Name = "MainRegionName", Context = new MainWindowViewModel(_profiles) });
+            var settings = _container.Resolve<ProfileConfigurationViewModel>();
+
+            settings.AddOverrideActionMappingCommand.Execute();
+            settings.DpiConfigureOutputAction.AddDpiLevelCommand.Execute();
+            settings.SetDefaultDpiLevelCommand.Execute(settings.DpiConfigureOutputAction.DpiLevels.Last());
+
+            var dpi = game.ProfileActivatedActionMapping.ActionMappingItem.ActivationOutputActionItems.OfType<ZMouseConfig.OutputActionItems.DpiConfigureOutputActionItem>().Single();
+            Assert.Equal(2, dpi.Levels.Count);
+            Assert.Equal(1, dpi.DefaultLevelIndex);
+        }
+
+        [Fact]
         public void ProfileNamesMustBeGivenShortAndUnique()
         {
             _profiles.AddProfile("Game");
@@ -150,7 +168,7 @@ namespace QuasaNo.Tests
         [Fact]
         public void ABadFileIsRefusedAndSetAside()
         {
-            var file = Path.Combine(_folder, "bad.cfg");
+            var file = Path.Combine(_folder, "broken.cfg");
             Directory.CreateDirectory(_folder);
             File.WriteAllText(file, "json,2,1\n{ not json");
 
