@@ -2,7 +2,8 @@
  * Stand-in for the native bootloader library blfwk_wrapper that 001_BlfwkDotNet (Blfwk) calls.
  * The mouse's bootloader is a device these machines lack, so this small C library simulates one:
  * it keeps a flash array, the flash security state and its lock (backdoor) key, the properties
- * that Blfwk asks for, and it calls the progress callback while flashing an Intel HEX file.
+ * that Blfwk asks for, and it calls the progress callback while flashing an Intel HEX file
+ * (erasing first every sector that the file's data touches).
  * It is built by 001's project with gcc into libblfwk_wrapper.so beside the program.
  *
  * Every entry point returns 1 on success and 0 on failure (writing the reason into errorMessage),
@@ -364,6 +365,16 @@ int flashFirmwareWithProgressCallback(void *updater, const char *fileName, uint3
     if (segments == 0)
     {
         segments = 1;
+    }
+    for (size_t i = 0; i < count; i++)
+    {
+        /* Every sector that the file's data touches is erased before any of it is programmed. */
+        uint32_t first = records[i].address / SECTOR_SIZE * SECTOR_SIZE;
+        uint32_t end = (records[i].address + records[i].length + SECTOR_SIZE - 1) / SECTOR_SIZE * SECTOR_SIZE;
+        if (records[i].length > 0)
+        {
+            memset(flash + first, 0xFF, end - first);
+        }
     }
     uint32_t written = 0;
     for (size_t i = 0; i < count; i++)

@@ -56,7 +56,7 @@ namespace CaldeRel.Tests
         }
 
         [Fact]
-        public async Task CaldeRelUnlocksReadsTheSerialAndFlashesFirmwareWithProgress()
+        public async Task CaldeRelUnlocksReadsTheSerialAndFlashesFirmwareWithProgressTwice()
         {
             Assert.False(CaldeRel.BootloaderIsPresent(0x1234, 0x0001));
             Assert.True(CaldeRel.BootloaderIsPresent(Vid, Pid));
@@ -92,6 +92,14 @@ namespace CaldeRel.Tests
                 Assert.Equal(HexFiles.Application, flash.Skip(0x800).Take(HexFiles.Application.Length));
                 Assert.Equal(1, Blfwk.ReadFlash(handle, 0x3D800, 16, out var configExt, message, 500));
                 Assert.Equal(HexFiles.BootloaderConfigExt, configExt);
+                Blfwk.Disconnect(handle);
+
+                var secondApplication = HexFiles.Application.Select(b => (byte)~b).ToArray();
+                await caldeRel.UpdateAsync(HexFiles.WriteFirmware(true, secondApplication), DeviceKey, temp);
+                await caldeRel.UnlockMouseAsync(DeviceKey);
+                Assert.Equal(1, Blfwk.Connect(out handle, Vid, Pid, message, 500));
+                Assert.Equal(1, Blfwk.ReadFlash(handle, 0x800, secondApplication.Length, out var second, message, 500));
+                Assert.Equal(secondApplication, second);
                 Blfwk.Disconnect(handle);
 
                 await caldeRel.ResetAsync();

@@ -13,13 +13,13 @@ namespace CaldeRel.Tests
         internal static readonly byte[] Application = Enumerable.Range(0, 48).Select(i => (byte)(0xC0 ^ i)).ToArray();
         internal static readonly byte[] BootloaderConfigExt = Enumerable.Range(0, 16).Select(i => (byte)(0x40 + i)).ToArray();
 
-        internal static string WriteFirmware(bool withBootloaderConfigExt)
+        internal static string WriteFirmware(bool withBootloaderConfigExt, byte[] application = null)
         {
             var lines = new List<string>();
             Segment(lines, 0x0000, 0x0000, Vectors);
             Segment(lines, 0x0000, 0x03C0, BootloaderConfig);
             Segment(lines, 0x0000, 0x0400, FlashConfig);
-            Segment(lines, 0x0000, 0x0800, Application);
+            Segment(lines, 0x0000, 0x0800, application ?? Application);
             if (withBootloaderConfigExt)
             {
                 Segment(lines, 0x0003, 0xD800, BootloaderConfigExt);
