@@ -142,6 +142,31 @@ namespace QuasaNo.Tests
         }
 
         [Fact]
+        public void TheProfileSelectPopupConfirmsTheAcceptedProfilesOrNone()
+        {
+            _profiles.AddProfile("Game");
+            var game = _profiles.RootProfile.SubProfiles.Single();
+            var finished = 0;
+            var confirmation = new ProfileSelectConfirmation
+            {
+                PossibleProfiles = { new ProfileAcceptPair { Profile = _profiles.RootProfile }, new ProfileAcceptPair { Profile = game } }
+            };
+            var popup = new ProfileSelectPopupViewModel { Notification = confirmation, FinishInteraction = () => finished++ };
+
+            confirmation.PossibleProfiles[1].Accepted = true;
+            popup.AcceptCommand.Execute();
+
+            Assert.True(confirmation.Confirmed);
+            Assert.Same(game, confirmation.ConfirmedProfiles.Single());
+            Assert.Equal(1, finished);
+
+            popup.CancelCommand.Execute();
+
+            Assert.False(confirmation.Confirmed);
+            Assert.Equal(2, finished);
+        }
+
+        [Fact]
         public void ProfileNamesMustBeGivenShortAndUnique()
         {
             _profiles.AddProfile("Game");
