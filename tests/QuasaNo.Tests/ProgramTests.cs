@@ -12,6 +12,9 @@ using Xunit;
 using ZMouseConfig;
 using ZMouseConfig.InputActionTypes;
 using ZMouseConfig.OutputActionEnums;
+using ZMouseConfig.InputActionEnums;
+using ZMouseUI.WpfInfrastructure;
+using ZMouseUI.WpfInfrastructure.Models.InputActions;
 using ZMouseUI.WpfInfrastructure.Models.OutputActions;
 
 namespace QuasaNo.Tests
@@ -85,11 +88,10 @@ namespace QuasaNo.Tests
             Assert.Equal("Game 2", _profiles.RootProfile.SubProfiles.Single().Name);
         }
 
-        [Fact]
-        public void OverrideMappingsAndTheirOutputActionsAreEdited()
+        /// <summary>A new profile "Game" and the mappings view of its middle button.</summary>
+        private ActionMappingsViewModel ShowMiddleButtonMappingsOfANewProfile()
         {
             _profiles.AddProfile("Game");
-            var game = _profiles.SelectedProfile;
             var main = new MainWindowViewModel(_profiles)
             {
                 CurrentActionMappingFilter = new ActionMappingFilter
@@ -101,6 +103,14 @@ namespace QuasaNo.Tests
             regions.Regions.Add(new Prism.Regions.Region { Name = "MainRegionName", Context = main });
             var mappings = _container.Resolve<ActionMappingsViewModel>();
             mappings.ConfirmRemoveOverridingMappingsInteractionRequest.Raised += ConfirmEverything;
+            return mappings;
+        }
+
+        [Fact]
+        public void OverrideMappingsAndTheirOutputActionsAreEdited()
+        {
+            var mappings = ShowMiddleButtonMappingsOfANewProfile();
+            var game = _profiles.SelectedProfile;
 
             mappings.AddOverrideActionMappingsCommand.Execute();
             var middle = game.ActionMappings.Single();
@@ -121,6 +131,30 @@ namespace QuasaNo.Tests
 
             mappings.RemoveOverrideActionMappingsCommand.Execute();
             Assert.Empty(game.ActionMappings);
+        }
+
+        [Fact]
+        public void AnEditedInputActionIsSavedAndADependentMappingAdded()
+        {
+            ShowMiddleButtonMappingsOfANewProfile().AddOverrideActionMappingsCommand.Execute();
+            var middle = _profiles.SelectedProfile.ActionMappings.Single();
+
+            middle.EditInputActionCommand.Execute();
+            ((ButtonToggleInputAction)middle.EditableInputAction).SelectedMouseButton = ZMouseButton.Right;
+            Assert.Equal(ZMouseButton.Middle, ((ButtonToggleInputActionType)middle.ActionMappingItem.InputActionType).Button);
+            middle.SaveInputActionCommand.Execute();
+
+            Assert.Equal(ZMouseButton.Right, ((ButtonToggleInputActionType)middle.ActionMappingItem.InputActionType).Button);
+
+            var dependents = middle.ActionMappingItem.Children.Count;
+            middle.AddDependentActionMappingCommand.Execute();
+            middle.ChangeInputActionTypeCommand.Execute(UiConstants.UserInputType.ScrollWheel);
+            middle.SaveNewActionMappingCommand.Execute();
+
+            Assert.Equal(dependents + 1, middle.ActionMappingItem.Children.Count);
+            var dependent = middle.DependentActionMappings.Last();
+            Assert.Equal(InputActionTypeId.Scroll, dependent.ActionMappingItem.InputActionType.Id);
+            Assert.Same(middle, dependent.Predecessor);
         }
 
         [Fact]

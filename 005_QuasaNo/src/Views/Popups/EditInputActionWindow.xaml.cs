@@ -1,5 +1,8 @@
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Input;
+using QuasaNo.Models;
+using ZMouseUI.WpfInfrastructure;
 
 namespace QuasaNo.Views.Popups
 {
@@ -11,6 +14,11 @@ namespace QuasaNo.Views.Popups
         public EditInputActionWindow()
         {
             InitializeComponent();
+        }
+
+        private void UserInputTypeComboBox_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ((ActionMapping)DataContext).ChangeInputActionTypeCommand.Execute((UiConstants.UserInputType?)UserInputTypeComboBox.SelectedValue);
         }
 
         private void MainWindow_OnMouseDown(object sender, MouseButtonEventArgs e)
