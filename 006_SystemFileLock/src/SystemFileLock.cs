@@ -103,8 +103,8 @@ namespace SystemFileLock
         }
 
         /// <summary>
-        /// The delete is awaited inside async void, so callers cannot wait for it and its
-        /// exceptions are not returned to them.
+        /// The delete is awaited inside async void, so callers cannot wait for it; a failed
+        /// delete (another holder opened the file meanwhile) is logged, not thrown.
         /// </summary>
         public async void Dispose()
         {
@@ -113,7 +113,14 @@ namespace SystemFileLock
             Stream?.Dispose();
             if (File != null)
             {
-                await File.DeleteAsync().ConfigureAwait(false);
+                try
+                {
+                    await File.DeleteAsync().ConfigureAwait(false);
+                }
+                catch (Exception ex)
+                {
+                    Log?.Invoke($"Failed to delete File lock {ex.Message}");
+                }
             }
         }
     }
