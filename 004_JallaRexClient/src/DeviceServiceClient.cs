@@ -16,11 +16,11 @@ namespace JallaRex.Client
     }
 
     public async Task<QueryResultWrapper<DeviceRegisterQueryResult>> GetMouseInformationAsync(DeviceIdentifier identifier) {
-      var client = new HttpClient();
+      using var client = new HttpClient();
       var output = new QueryResultWrapper<DeviceRegisterQueryResult>();
       try {
         //actual request
-        var response = await client.PostAsync(new Uri(ServiceUrl + "/Devices"), new StringContent(JsonConvert.SerializeObject(identifier), Encoding.UTF8, "application/json"));
+        using var response = await client.PostAsync(new Uri(ServiceUrl + "/Devices"), new StringContent(JsonConvert.SerializeObject(identifier), Encoding.UTF8, "application/json"));
         output.ResultCode = response.StatusCode;
         output.Success = response.IsSuccessStatusCode;
         if (output.Success) {
@@ -37,7 +37,7 @@ namespace JallaRex.Client
     }
 
     public async Task<QueryResultWrapper<DriverQueryResult>> GetLatestDriverInformationAsync(DeviceTypeEnum deviceType, PlatformTypeEnum platform, ReleaseChannelEnum channel=ReleaseChannelEnum.Public, string token="") {
-      var client = new HttpClient();
+      using var client = new HttpClient();
       var output = new QueryResultWrapper<DriverQueryResult>();
       try {
         //actual request
@@ -45,7 +45,7 @@ namespace JallaRex.Client
         if (channel != ReleaseChannelEnum.Public) {
           client.DefaultRequestHeaders.Add("Token", token);
         }
-        var response = await client.GetAsync(requestUri);
+        using var response = await client.GetAsync(requestUri);
         output.Success = response.IsSuccessStatusCode;
         output.ResultCode = response.StatusCode;
         if (output.Success) {
