@@ -192,16 +192,21 @@ namespace ZMouseConfig.Items
         }
 
         /// <summary>
-        /// Copies only the input type and the output actions. The clone gets a new Id, a null
-        /// Predecessor, no group list, and default delay and block settings. Chaining is rebuilt by
-        /// CloneTo or by UserConfigurationGroupItem.Clone.
+        /// Copies the input type, the delay, the block settings and the output actions. The clone
+        /// gets a new Id, a null Predecessor and no group list. Chaining is rebuilt by CloneTo or
+        /// by UserConfigurationGroupItem.Clone.
         /// </summary>
         public ActionMappingItem Clone()
         {
             ActionMappingItem clone = new ActionMappingItem
             {
                 Predecessor = null,
-                InputActionType = InputActionType.Clone()
+                InputActionType = InputActionType.Clone(),
+                OutputActionSequenceDelay = OutputActionSequenceDelay,
+                ShouldBlockOnActivation = ShouldBlockOnActivation,
+                ShouldBlockOnDeactivation = ShouldBlockOnDeactivation,
+                ActionMappingIndexToBlockOnActivation = ActionMappingIndexToBlockOnActivation,
+                ActionMappingIndexToBlockOnDeactivation = ActionMappingIndexToBlockOnDeactivation
             };
 
             foreach (var cloneOutputActionItem in ActivationOutputActionItems.Select(outputActionItem => outputActionItem.Clone()))

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
@@ -67,7 +68,7 @@ namespace ZMouseConfig.Items
 
         /// <summary>
         /// Layout: item count and property flags, 16-bit each, then each present field as a length
-        /// byte followed by ASCII. Non-ASCII characters become '?'. Lengths wrap past 255.
+        /// byte followed by ASCII. Non-ASCII characters become '?'. A field is cut at 255 bytes.
         /// </summary>
         public override IEnumerable<byte> ItemContent
         {
@@ -77,22 +78,22 @@ namespace ZMouseConfig.Items
                     .ToList();
 
                 if (InfoProperties.HasFlag(GroupInfoProperties.HasName))
-                    ret.AddRange(new byte[] { (byte)Name.Length}.Concat(Encoding.ASCII.GetBytes(Name)));
+                    ret.AddRange(new byte[] { (byte)Math.Min(Name.Length, 255)}.Concat(Encoding.ASCII.GetBytes(Name).Take(255)));
                 if (InfoProperties.HasFlag(GroupInfoProperties.HasShortName))
-                    ret.AddRange(new byte[] { (byte)ShortName.Length}.Concat(Encoding.ASCII.GetBytes(ShortName)));
+                    ret.AddRange(new byte[] { (byte)Math.Min(ShortName.Length, 255)}.Concat(Encoding.ASCII.GetBytes(ShortName).Take(255)));
                 if (InfoProperties.HasFlag(GroupInfoProperties.HasDescription))
-                    ret.AddRange(new byte[] { (byte)Description.Length}.Concat(Encoding.ASCII.GetBytes(Description)));
+                    ret.AddRange(new byte[] { (byte)Math.Min(Description.Length, 255)}.Concat(Encoding.ASCII.GetBytes(Description).Take(255)));
                 if (InfoProperties.HasFlag(GroupInfoProperties.HasCreationUser))
-                    ret.AddRange(new byte[] { (byte)CreationUser.Length}.Concat(Encoding.ASCII.GetBytes(CreationUser)));
+                    ret.AddRange(new byte[] { (byte)Math.Min(CreationUser.Length, 255)}.Concat(Encoding.ASCII.GetBytes(CreationUser).Take(255)));
                 if (InfoProperties.HasFlag(GroupInfoProperties.HasModificationUser))
-                    ret.AddRange(new byte[] { (byte)ModificationUser.Length}.Concat(Encoding.ASCII.GetBytes(ModificationUser)));
+                    ret.AddRange(new byte[] { (byte)Math.Min(ModificationUser.Length, 255)}.Concat(Encoding.ASCII.GetBytes(ModificationUser).Take(255)));
 
                 // Dates are sent as UTC at minute precision, a fixed 17 characters. For example,
                 // 2020-01-02 03:04 UTC is packed as "2020-01-02T03:04Z".
                 if (InfoProperties.HasFlag(GroupInfoProperties.HasCreationDate))
-                    ret.AddRange(new byte[] { (byte)CreationDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mmZ").Length }.Concat(Encoding.ASCII.GetBytes(CreationDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mmZ"))));
+                    ret.AddRange(new byte[] { (byte)CreationDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mmZ", CultureInfo.InvariantCulture).Length }.Concat(Encoding.ASCII.GetBytes(CreationDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mmZ", CultureInfo.InvariantCulture))));
                 if (InfoProperties.HasFlag(GroupInfoProperties.HasModificationDate))
-                    ret.AddRange(new byte[] { (byte)ModificationDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mmZ").Length }.Concat(Encoding.ASCII.GetBytes(ModificationDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mmZ"))));
+                    ret.AddRange(new byte[] { (byte)ModificationDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mmZ", CultureInfo.InvariantCulture).Length }.Concat(Encoding.ASCII.GetBytes(ModificationDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mmZ", CultureInfo.InvariantCulture))));
 
                 return ret;
             }
@@ -184,16 +185,24 @@ namespace ZMouseConfig.Items
             public void RemoveAt(int index)
             {
                 var item = _items[index];
-                _items.RemoveAt(index);
+                // Children are detached first, as in Remove; that may shift the item's position.
+                item.Children.Clear();
+                _items.Remove(item);
                 item.ParentGroupCollection = null;
             }
 
             public ActionMappingItem this[int index]
             {
                 get { return _items[index]; }
-                // The setter inserts instead of replacing, so the list grows and the old item
-                // stays in place.
-                set { Insert(index, value); }
+                // Replaces the item, detaching the old one and its children as Remove does.
+                set
+                {
+                    var item = _items[index];
+                    item.Children.Clear();
+                    value.ParentGroupCollection = this;
+                    _items[_items.IndexOf(item)] = value;
+                    item.ParentGroupCollection = null;
+                }
             }
         }
 

@@ -89,8 +89,8 @@ namespace ZMouseConfig.OutputActionItems
         {
             get
             {
-                // Reading this also adds a derived range when none exists, which raises
-                // Ranges.Count.
+                // Reading this while not mirrored also adds a derived range when none exists,
+                // which raises Ranges.Count. A mirrored stick keeps its single range.
                 var range = Ranges.Skip(1).FirstOrDefault();
                 if (range == null)
                 {
@@ -101,7 +101,8 @@ namespace ZMouseConfig.OutputActionItems
                         StartPercentageTenths = Convert.ToUInt16(500 + (500 - LeftRange.EndPercentageTenths)),
                         EndPercentageTenths = Convert.ToUInt16(1000 - LeftRange.StartPercentageTenths)
                     };
-                    Ranges.Add(range);
+                    if (!Mirrored)
+                        Ranges.Add(range);
                 }
 
                 return range;

@@ -31,8 +31,9 @@ namespace ZMouseConfig.OutputActionItems
             }
             set
             {
-                // Each branch replaces the whole flags value, so setting ButtonState clears a
-                // previously set UsesData bit.
+                // Each branch replaces the whole flags value, so the UsesData bit read here is
+                // put back afterwards.
+                var usesData = UsesData;
                 switch (value)
                 {
                     case ButtonState.Tap:
@@ -45,7 +46,7 @@ namespace ZMouseConfig.OutputActionItems
                         ToggleOptionFlags = ToggleOptions.None;
                         break;
                 }
-                UsesData = UsesData; 
+                UsesData = usesData;
             }
         }
 
