@@ -33,9 +33,9 @@ namespace ZMouseConfig.OutputActionItems
                             EncoderFallback.ExceptionFallback,
                             DecoderFallback.ExceptionFallback)
                         .GetBytes(KeyString);
-                    // Empty strings are rejected, and the length must stay below 255 so that it
+                    // Empty strings are rejected, and the length must be at most 255 so that it
                     // fits the prefix byte.
-                    return !string.IsNullOrEmpty(KeyString) && KeyString.Length < 255;
+                    return !string.IsNullOrEmpty(KeyString) && KeyString.Length <= 255;
                 }
                 catch (EncoderFallbackException)
                 {

@@ -180,7 +180,7 @@ namespace ZMouseConfig.SubTypes
         /// 0x64 to 0x66 are not keypad keys for the picker filters, so they appear only in
         /// AllKeyCodes.
         /// </summary>
-        public static readonly KeyCode NonUSBackSlash = new KeyCode(0x64, "Keyboard_Non-US_hash_and_tilde");
+        public static readonly KeyCode NonUSBackSlash = new KeyCode(0x64, "Keyboard_Non-US_backSlash_and_pipe");
         public static readonly KeyCode Application = new KeyCode(0x65, "Keyboard_Application");
         public static readonly KeyCode Power = new KeyCode(0x66, "Keyboard_Power");
         public static readonly KeyCode KeypadEquals = new KeyCode(0x67, "Keypad_equals");
