@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using Microsoft.Practices.Unity;
@@ -6,6 +8,7 @@ using Prism.Events;
 using QuasaNo.Factories;
 using QuasaNo.Factories.Factories;
 using QuasaNo.Models;
+using QuasaNo.Models.CompositeOutputActions;
 using QuasaNo.Services;
 using QuasaNo.ViewModels;
 using Xunit;
@@ -13,6 +16,9 @@ using ZMouseConfig;
 using ZMouseConfig.InputActionTypes;
 using ZMouseConfig.OutputActionEnums;
 using ZMouseConfig.InputActionEnums;
+using ZMouseConfig.Items;
+using ZMouseConfig.OutputActionItems;
+using ZMouseConfig.SubTypes;
 using ZMouseUI.WpfInfrastructure;
 using ZMouseUI.WpfInfrastructure.Models.InputActions;
 using ZMouseUI.WpfInfrastructure.Models.OutputActions;
@@ -86,6 +92,73 @@ namespace QuasaNo.Tests
             menu.DeleteProfileCommand.Execute(game);
 
             Assert.Equal("Game 2", _profiles.RootProfile.SubProfiles.Single().Name);
+        }
+
+        [Fact]
+        public void DeletingAProfileWhoseSubProfileIsSelectedSelectsTheRootProfile()
+        {
+            _profiles.AddProfile("Game");
+            var menu = _container.Resolve<ProfileMenuViewModel>();
+            menu.MainWindowViewModel = new MainWindowViewModel(_profiles);
+            menu.MainWindowViewModel.CustomButtonConfirmationInteractionRequest.Raised += ConfirmEverything;
+            menu.OpenAddSubProfilePopupCommand.Execute(_profiles.RootProfile.SubProfiles.Single());
+            menu.AddSubProfileCommand.Execute("Sniper");
+
+            menu.DeleteProfileCommand.Execute(_profiles.RootProfile.SubProfiles.Single());
+
+            Assert.Same(_profiles.RootProfile, _profiles.SelectedProfile);
+        }
+
+        [Fact]
+        public void AnAddedActionMappingReachesTheItemList()
+        {
+            var items = new List<ActionMappingItem>();
+            var factory = _container.Resolve<IActionMappingFactory>();
+            var mappings = new ActionMappingObservableCollection(items, _profiles.RootProfile, factory);
+            var mapping = factory.Create(new ActionMappingItem(), _profiles.RootProfile);
+
+            mappings.Add(mapping);
+            Assert.Same(mapping.ActionMappingItem, items.Single());
+            mappings.RemoveAt(0);
+            Assert.Empty(items);
+        }
+
+        [Fact]
+        public void ASubSetFindsOnlyItsOwnItemsAndPassesOnPropertyChangesOfItsCurrentCollection()
+        {
+            var first = new ObservableCollection<int> { 1, 2, 3 };
+            var subSet = new SubSetObservableCollection<int>(first, 1);
+            Assert.Equal(1, subSet.IndexOf(3));
+            Assert.Equal(-1, subSet.IndexOf(9));
+            var empty = new SubSetObservableCollection<int>(null, 2);
+            Assert.Equal(-1, empty.IndexOf(1));
+
+            int swapped = 0, filled = 0;
+            subSet.PropertyChanged += (sender, e) => swapped++;
+            empty.PropertyChanged += (sender, e) => filled++;
+            var second = new ObservableCollection<int> { 4 };
+            subSet.ChangeWrappedCollection(second);
+            empty.ChangeWrappedCollection(first);
+            first.Add(5);
+            Assert.Equal(0, swapped);
+            Assert.NotEqual(0, filled);
+            second.Add(6);
+            Assert.NotEqual(0, swapped);
+        }
+
+        [Fact]
+        public void CompositeOutputActionsKeepTheChosenSubAction()
+        {
+            var mapping = _container.Resolve<IActionMappingFactory>().Create(new ActionMappingItem(), _profiles.RootProfile);
+            var keys = (KeyboardAndMediaCompositeOutputAction)CompositeOutputAction.CreateComposite(mapping,
+                OutputAction.Create(new KeyboardMediaOutputActionItem()));
+            keys.KeyCodesSource = MediaKeyCode.MediaKeyCodes;
+            Assert.Same(keys.KeyboardMediaOutputAction, keys.SelectedOutputAction);
+
+            var analog = (AnalogGameControllerOutputAction)CompositeOutputAction.CreateComposite(mapping,
+                OutputAction.Create(OutputActionItem.Create(OutputActionTypeId.JoystickStick)));
+            analog.GamepadStickOutputAction = new GamepadStickOutputAction(new GamepadStickOutputActionItem());
+            Assert.Contains(analog.Outputs, o => o.Value == analog.GamepadStickOutputAction);
         }
 
         /// <summary>A new profile "Game" and the mappings view of its middle button.</summary>
@@ -222,6 +295,22 @@ namespace QuasaNo.Tests
 
             Assert.Equal("Game", imported.UserConfiguration.RootProfile.Groups.Single().Name);
             Assert.Equal(_configuration.Configuration.UserConfiguration.GetBytes(), imported.UserConfiguration.GetBytes());
+        }
+
+        [Fact]
+        public void ASubProfileImportedWithoutItsParentIsKeptWhenTheCurrentProfilesAreCleared()
+        {
+            var file = Path.Combine(_folder, "export.cfg");
+            var game = new UserConfigurationGroupItem { Name = "Game" };
+            game.Groups.Add(new UserConfigurationGroupItem { Name = "Sniper" });
+            _configuration.Configuration.UserConfiguration.RootProfile.Groups.Add(game);
+            _configuration.WriteConfiguration(file);
+
+            var importRoot = _profiles.Create(_configuration.ReadImportConfiguration(file).UserConfiguration.RootProfile, true);
+            var sniper = importRoot.SubProfiles.Single().SubProfiles.Single();
+            _configuration.LoadImportConfiguration(file, new List<Profile> { importRoot, sniper }, true);
+
+            Assert.Equal("Sniper", _configuration.Configuration.UserConfiguration.RootProfile.Groups.Single().Name);
         }
 
         [Fact]

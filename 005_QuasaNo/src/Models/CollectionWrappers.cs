@@ -38,6 +38,12 @@ namespace QuasaNo.Models
             base.ClearItems();
         }
 
+        protected override void InsertItem(int index, ActionMapping actionMapping)
+        {
+            _actionMappingItems.Insert(index, actionMapping.ActionMappingItem);
+            base.InsertItem(index, actionMapping);
+        }
+
         protected override void RemoveItem(int index)
         {
             _actionMappingItems.RemoveAt(index);
@@ -59,6 +65,7 @@ namespace QuasaNo.Models
             if (_wrappedCollection != null)
             {
                 _wrappedCollection.CollectionChanged += WrappedCollection_CollectionChanged;
+                ((INotifyPropertyChanged)_wrappedCollection).PropertyChanged += WrappedCollection_PropertyChanged;
             }
         }
 
@@ -67,11 +74,13 @@ namespace QuasaNo.Models
             if (_wrappedCollection != null)
             {
                 _wrappedCollection.CollectionChanged -= WrappedCollection_CollectionChanged;
+                ((INotifyPropertyChanged)_wrappedCollection).PropertyChanged -= WrappedCollection_PropertyChanged;
             }
             _wrappedCollection = wrappedCollection;
             if (_wrappedCollection != null)
             {
                 _wrappedCollection.CollectionChanged += WrappedCollection_CollectionChanged;
+                ((INotifyPropertyChanged)_wrappedCollection).PropertyChanged += WrappedCollection_PropertyChanged;
             }
             CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
@@ -109,10 +118,11 @@ namespace QuasaNo.Models
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;
 
-        public event PropertyChangedEventHandler PropertyChanged
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        private void WrappedCollection_PropertyChanged(object sender, PropertyChangedEventArgs args)
         {
-            add { ((INotifyPropertyChanged)_wrappedCollection).PropertyChanged += value; }
-            remove { ((INotifyPropertyChanged)_wrappedCollection).PropertyChanged -= value; }
+            PropertyChanged?.Invoke(sender, args);
         }
 
         public IEnumerator<T> GetEnumerator()
@@ -256,7 +266,8 @@ namespace QuasaNo.Models
 
         public int IndexOf(T item)
         {
-            return (_wrappedCollection?.IndexOf(item) ?? 0) - _offset;
+            var index = _wrappedCollection?.IndexOf(item) ?? -1;
+            return index < _offset ? -1 : index - _offset;
         }
 
         public void Insert(int index, T item)

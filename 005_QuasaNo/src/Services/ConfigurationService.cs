@@ -117,13 +117,12 @@ namespace QuasaNo.Services
                     }
                 }
 
-                if (!shouldClearExistingMappings)
+                var currentMappingsNotAlreadyInImportRootProfile = shouldClearExistingMappings
+                    ? subProfilesOutsideRoot
+                    : rootProfile.SubProfiles.Concat(subProfilesOutsideRoot);
+                foreach (var profile in currentMappingsNotAlreadyInImportRootProfile)
                 {
-                    var currentMappingsNotAlreadyInImportRootProfile = rootProfile.SubProfiles.Concat(subProfilesOutsideRoot);
-                    foreach (var profile in currentMappingsNotAlreadyInImportRootProfile)
-                    {
-                        importRootProfile.SubProfiles.Add(profile);
-                    }
+                    importRootProfile.SubProfiles.Add(profile);
                 }
 
                 Configuration = _importConfiguration;

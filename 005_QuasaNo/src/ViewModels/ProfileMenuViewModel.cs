@@ -125,7 +125,8 @@ namespace QuasaNo.ViewModels
             }, async confirmation =>
             {
                 if (!confirmation.Confirmed) return;
-                var selectedProfileWasDeleted = _profileService.SelectedProfile.Id == profile.Id;
+                var selectedProfileWasDeleted = _profileService.SelectedProfile.Id == profile.Id ||
+                                                profile.SubProfiles.Any(p => p.Id == _profileService.SelectedProfile.Id);
 
                 if (_profileService.RootProfile.SubProfiles.Any(p => p.Id == profile.Id))
                 {

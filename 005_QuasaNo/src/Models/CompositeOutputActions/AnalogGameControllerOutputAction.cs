@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ZMouseUI.WpfInfrastructure;
 using ZMouseUI.WpfInfrastructure.Models.OutputActions;
 using ZMouseUI.WpfInfrastructure.Resources;
@@ -114,8 +115,12 @@ namespace QuasaNo.Models.CompositeOutputActions
                 new List<KeyValuePair<string, OutputAction>>
                 {
                     new KeyValuePair<string, OutputAction>(DisplayStrings.MainStickLabel, JoystickStickOutputAction),
-                    new KeyValuePair<string, OutputAction>(DisplayStrings.SliderControlLabel, JoystickSliderOutputAction)
-                };
+                    new KeyValuePair<string, OutputAction>(DisplayStrings.SliderControlLabel, JoystickSliderOutputAction),
+                    new KeyValuePair<string, OutputAction>(DisplayStrings.MainStickLabel, GamepadStickOutputAction),
+                    new KeyValuePair<string, OutputAction>(DisplayStrings.TriggerOrAnalogLabel, GamepadTriggerOutputAction),
+                    new KeyValuePair<string, OutputAction>(DisplayStrings.MainStickLabel, XboxStickOutputAction),
+                    new KeyValuePair<string, OutputAction>(DisplayStrings.TriggerOrAnalogLabel, XboxTriggerOutputAction)
+                }.Where(o => o.Value != null).ToList();
         }
     }
 }

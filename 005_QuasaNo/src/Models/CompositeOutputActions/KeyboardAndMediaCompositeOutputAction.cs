@@ -50,7 +50,7 @@ namespace QuasaNo.Models.CompositeOutputActions
                     {
                         SelectedOutputAction = KeyboardMediaOutputAction;
                     }
-                    else if (SelectedOutputAction != KeyboardKeyOutputAction)
+                    else if (value != KeyCode.TextStringKeyCodeSource && value != MediaKeyCode.MediaKeyCodes && SelectedOutputAction != KeyboardKeyOutputAction)
                     {
                         SelectedOutputAction = KeyboardKeyOutputAction;
                     }
