@@ -471,9 +471,9 @@ namespace QuasaNo.Models
     private void SaveNewActionMapping()
     {
       var actionMapping = _actionMappingFactory.Create(new ActionMappingItem(), Profile, this);
-      actionMapping.ResetOutputActions();
-
       actionMapping.InputAction = EditableInputAction;
+
+      actionMapping.ResetOutputActions();
 
       ActionMappingItem.Children.Add(actionMapping.ActionMappingItem);
       OnPropertyChanged(nameof(DependentActionMappings));

@@ -22,6 +22,7 @@ namespace QuasaNo.ViewModels
         private bool _hasActionMappings;
         private MainWindowViewModel _mainWindowViewModel;
         private ObservableCollection<ActionMapping> _actionMappings = new ObservableCollection<ActionMapping>();
+        private ObservableCollection<ActionMapping> _selectedProfileActionMappings;
 
         public MainWindowViewModel MainWindowViewModel
         {
@@ -114,8 +115,10 @@ namespace QuasaNo.ViewModels
 
         private void SelectedProfileChanged()
         {
-            CollectionChangedEventManager.RemoveHandler(_profileService.SelectedProfile.ActionMappings, OnActionMappingsChanged);
-            CollectionChangedEventManager.AddHandler(_profileService.SelectedProfile.ActionMappings, OnActionMappingsChanged);
+            if (_selectedProfileActionMappings != null)
+                CollectionChangedEventManager.RemoveHandler(_selectedProfileActionMappings, OnActionMappingsChanged);
+            _selectedProfileActionMappings = _profileService.SelectedProfile.ActionMappings;
+            CollectionChangedEventManager.AddHandler(_selectedProfileActionMappings, OnActionMappingsChanged);
             SetFilteredActionMappings();
             OnPropertyChanged("ParentProfile");
         }

@@ -319,6 +319,7 @@ namespace QuasaNo.ViewModels
 
         private void ChangeActionMapping(ActionMapping actionMapping)
         {
+            ActionMapping = null; // takes the handlers off the old mapping's list while the flag still names it
             IsEditingActivationOutputs = true;
             ActionMapping = actionMapping;
         }

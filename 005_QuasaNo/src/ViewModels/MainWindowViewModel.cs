@@ -1272,6 +1272,7 @@ namespace QuasaNo.ViewModels
                 {
                     if (File.Exists(downloadPath) || HasDriverUpdateAvailable)
                     {
+                        IsCheckingForDriverUpdates = false;
                         return;
                     }
 
@@ -1318,6 +1319,7 @@ namespace QuasaNo.ViewModels
                 {
                     ChannelSetting.Alpha = string.Empty;
                     ChannelSetting.Beta = string.Empty;
+                    _fileService.SaveChannelFile(ChannelSetting);
                 }
 
                 Settings.Default.HasBeenOpenedSinceInstallOrUpgrade = false;
@@ -1640,6 +1642,7 @@ namespace QuasaNo.ViewModels
             catch (Exception e)
             {
                 Log.Error($"Bad Config file, import failed.", e);
+                DisplaySomethingWentWrongMessage();
                 return;
             }
 
@@ -1770,6 +1773,7 @@ namespace QuasaNo.ViewModels
 
                     try
                     {
+                        var hadUnsavedConfigurationChanges = HasUnsavedConfigurationChanges;
                         var primaryProfiles = RootProfile.SubProfiles.Where(sp =>
                             confirmation.ConfirmedProfiles.Any(p => p.Id == sp.Id)).ToList();
                         var secondaryProfiles = RootProfile.SubProfiles
@@ -1800,7 +1804,7 @@ namespace QuasaNo.ViewModels
                             profile.SubProfiles.Add(sp);
                         }
 
-                        HasUnsavedConfigurationChanges = false;
+                        HasUnsavedConfigurationChanges = hadUnsavedConfigurationChanges;
                         var saveFileDialog = WindowService.Current.GetUserConfigSaveFileDialog();
                         var showDialog = saveFileDialog.ShowDialog();
                         if (showDialog != true)

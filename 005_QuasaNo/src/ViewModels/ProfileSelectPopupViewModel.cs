@@ -34,7 +34,7 @@ namespace QuasaNo.ViewModels
                 SetProperty(ref _areAllSelected, value);
                 foreach (var profileAcceptPair in _profileSelectConfirmation.PossibleProfiles)
                 {
-                    profileAcceptPair.Accepted = _areAllSelected;
+                    profileAcceptPair.Accepted = value;
                 }
             }
         }
@@ -61,11 +61,8 @@ namespace QuasaNo.ViewModels
 
         private void OnAcceptedChanged(object sender, EventArgs e)
         {
-            if (!(sender as ProfileAcceptPair).Accepted)
-            {
-                _areAllSelected = false;
-                OnPropertyChanged(nameof(AreAllSelected));
-            }
+            _areAllSelected = _profileSelectConfirmation.PossibleProfiles.All(pap => pap.Accepted);
+            OnPropertyChanged(nameof(AreAllSelected));
             OnPropertyChanged(nameof(AreAnySelected));
         }
 
