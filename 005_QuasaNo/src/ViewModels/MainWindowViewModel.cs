@@ -1273,6 +1273,7 @@ namespace QuasaNo.ViewModels
                     if (File.Exists(downloadPath) || HasDriverUpdateAvailable)
                     {
                         IsCheckingForDriverUpdates = false;
+                        CloseCheckForDriverUpdateWindow();
                         return;
                     }
 
