@@ -199,7 +199,7 @@ namespace ZMouseApi.Reports
 
         public bool TryToIncrementSequenceNumberAndStepToNextData()
         {
-            if (Data == null || Data.Length - DataIndex < MaxPayLoadLength)
+            if (Data == null || Data.Length - DataIndex <= MaxPayLoadLength)
             {
                 return false; //we are already on last packet or past it
             }

@@ -281,7 +281,7 @@ namespace ZMouseApi
         /// </returns>
         public CommandResult SetOption(SetOptionCommand command)
         {
-            var task = SetOptionAsync(command);
+            var task = Task.Run(() => SetOptionAsync(command));
             task.ConfigureAwait(false);
             return task.Result;
         }
@@ -393,7 +393,7 @@ namespace ZMouseApi
         /// </returns>
         public TResult GetOption<TResult>(GetOptionCommand command) where TResult : GetOptionResult
         {
-            var task = GetOptionAsync<TResult>(command);
+            var task = Task.Run(() => GetOptionAsync<TResult>(command));
             task.ConfigureAwait(false);
             return task.Result;
         }
@@ -502,7 +502,7 @@ namespace ZMouseApi
         /// </returns>
         public CommandResult Action(ActionCommand command)
         {
-            var task = ActionAsync(command);
+            var task = Task.Run(() => ActionAsync(command));
             task.ConfigureAwait(false);
             return task.Result;
         }

@@ -3,7 +3,7 @@
  * the report's first byte (and by its second byte for the three general-control ids), and raises
  * the matching event. Every event is raised on its own thread-pool task, so the read loop never
  * waits on subscribers. Read errors raise ReadFailed and pause before the next try. Close sets the
- * shared cancellation source, which the loop checks between reads before it closes the stream.
+ * shared cancellation source, which closes the stream, so a pending read ends and the loop stops.
  */
 using HidSharp;
 using log4net;
@@ -31,11 +31,12 @@ namespace ZMouseApi
             // spin on timeouts; failures reach the catch instead.
             readStream.ReadTimeout = Timeout.Infinite;
             CancellationTokenSource = new CancellationTokenSource();
+            CancellationTokenSource.Token.Register(readStream.Close);
 
             Task.Run(async () =>
             {
-                // Cancellation is checked only between reads, so after Close the loop ends once
-                // the pending Read returns or throws, and only then is the stream closed.
+                // Cancellation is checked between reads; Close closes the stream, so a pending
+                // Read throws and the loop ends.
                 while (!CancellationTokenSource.IsCancellationRequested)
                     await ReadAReport();
 
@@ -99,9 +100,11 @@ namespace ZMouseApi
                 }
                 catch
                 {
-                    // Any exception from Read or the dispatch lands here. The one-second delay
-                    // keeps a failing device from being retried in a tight loop, so ReadFailed
-                    // fires about once a second until Close is called.
+                    // Any exception from Read or the dispatch lands here; the Read that Close ends
+                    // is no failure. The one-second delay keeps a failing device from being retried
+                    // in a tight loop, so ReadFailed fires about once a second until Close is called.
+                    if (CancellationTokenSource.IsCancellationRequested)
+                        return;
                     RaiseReadFailed();
                     await Task.Delay(1000);
                 }
@@ -125,7 +128,7 @@ namespace ZMouseApi
 
         public void Close()
         {
-            // This only requests the stop; the stream is closed by the read loop itself.
+            // Cancelling closes the stream, which ends a pending read.
             CancellationTokenSource.Cancel();
         }
 

@@ -71,6 +71,9 @@ namespace ZMouseDevice
 
         public bool Plugged { get; internal set; } = true;
 
+        /// <summary>The handles open on the mouse, as the host counts them.</summary>
+        public int OpenStreamCount { get { lock (_sync) return _streams.Count; } }
+
         internal SimulatedMouse(SimulatedDeviceList list)
         {
             _list = list;

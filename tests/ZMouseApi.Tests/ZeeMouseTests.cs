@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 using ZMouseApi.Reports;
@@ -27,7 +28,7 @@ namespace ZMouseApi.Tests
         public void Dispose()
         {
             _mouse?.Close();
-            // A replug ends the report readers that closed instances leave waiting for a report.
+            // A replug brings back a mouse that a test left unplugged or reset, with no stream open.
             _fixture.Devices.Unplug();
             _fixture.Devices.Plug();
         }
@@ -168,6 +169,74 @@ namespace ZMouseApi.Tests
             _fixture.Devices.Plug();
             mouse.Close();
             Assert.NotNull(await OpenAsync());
+        }
+
+        [Fact]
+        public void SplitsAPayloadIntoPacketsOf58BytesWithNoEmptyLastOne()
+        {
+            var command = SetOptionCommand.UserConfigurationGroup.RamConfigData(new byte[116]);
+
+            Assert.True(command.TryToIncrementSequenceNumberAndStepToNextData());
+            Assert.False(command.TryToIncrementSequenceNumberAndStepToNextData());
+            Assert.False(SetOptionCommand.UserConfigurationGroup.RamConfigData(new byte[58]).TryToIncrementSequenceNumberAndStepToNextData());
+        }
+
+        [Fact]
+        public void GivesTheDeviceInstanceIdOfItsPath()
+        {
+            var device = new LowLevel.ZeeDeviceLowLevel(ZeeMouseInstance.AllZeeProprietaryAddresses().Single(), null);
+            try
+            {
+                Assert.Equal("7&1a2b3c4d&0&0000", device.DeviceInstanceId());
+            }
+            finally
+            {
+                device.Close();
+            }
+        }
+
+        [Fact]
+        public async Task CloseReleasesTheReportStreamOfAnIdleMouse()
+        {
+            var open = _fixture.Devices.Mouse.OpenStreamCount;
+            var mouse = await OpenAsync();
+            await mouse.SetOptionAsync(SetOptionCommand.EventsGroup.InputEnable(false, false));
+            var removed = false;
+            mouse.ZeeMouseRemoved += (sender, args) => removed = true;
+
+            mouse.Close();
+            _mouse = null;
+            await WaitUntil(() => _fixture.Devices.Mouse.OpenStreamCount == open);
+
+            Assert.Equal(open, _fixture.Devices.Mouse.OpenStreamCount);
+            Assert.False(removed);
+        }
+
+        /// <summary>A UI thread's context: what is posted to it waits for the thread, which is blocked in the call.</summary>
+        private class BlockedThreadContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state)
+            {
+            }
+        }
+
+        [Fact]
+        public async Task BlockingCallsReturnOnAThreadWithASynchronizationContext()
+        {
+            var mouse = await OpenAsync();
+            var results = new List<GeneralControlResult>();
+            var thread = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new BlockedThreadContext());
+                results.Add(mouse.SetOption(SetOptionCommand.SurfaceMovementGroup.Dpi(1600)).Result);
+                results.Add(mouse.GetOption<DpiResult>(GetOptionCommand.SurfaceMovementGroup.DPI).Result);
+                results.Add(mouse.Action(ActionCommand.UserConfigurationGroup.SaveRamToFlash()).Result);
+            }) { IsBackground = true };
+
+            thread.Start();
+
+            Assert.True(thread.Join(Wait));
+            Assert.Equal(new[] { GeneralControlResult.Success, GeneralControlResult.Success, GeneralControlResult.Success }, results);
         }
 
         [Fact]

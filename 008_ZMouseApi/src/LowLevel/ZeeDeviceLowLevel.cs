@@ -21,7 +21,7 @@ namespace ZMouseApi.LowLevel
         private static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         private static readonly string DeviceAddress =
-            $"VID_{0x214E.ToString("X4")}&PID_{0x0005.ToString("X4")}&MI_{ZeeProprietaryInterface}";
+            $"VID_{0x214E.ToString("X4")}&PID_{0x0005.ToString("X4")}&MI_0{ZeeProprietaryInterface}";
 
         protected static HidDeviceLoader Loader = new HidDeviceLoader();
         internal static readonly string SystemDeviceIdAddress = $@"HID\\\\{DeviceAddress}";
@@ -111,7 +111,15 @@ namespace ZMouseApi.LowLevel
                     continue;
                 }
 
-                return new ZeeDeviceLowLevel(zMouse.Value, mouseLock);
+                try
+                {
+                    return new ZeeDeviceLowLevel(zMouse.Value, mouseLock);
+                }
+                catch
+                {
+                    mouseLock.Dispose();
+                    throw;
+                }
             }
 
             return null;
