@@ -63,6 +63,20 @@ namespace ZMouseUI.WpfInfrastructure.Tests
         }
 
         [Fact]
+        public void ForceRegionStoresTheActiveStateItsLabelShows()
+        {
+            var type = new ForceRegionToggleInputActionType();
+            var action = new ForceRegionToggleInputAction(type);
+
+            action.Percentage = 60;
+            Assert.Equal(DisplayStrings.ActiveStatePress, action.ActivationDisplayString);
+            Assert.Equal(ActiveStateOption.WhenInput, type.ActiveState);
+            action.IsRegionBelowUserPercentage = true;
+            Assert.Equal(DisplayStrings.ActiveStateRelease, action.ActivationDisplayString);
+            Assert.Equal(ActiveStateOption.Release, type.ActiveState);
+        }
+
+        [Fact]
         public void DisplayStringsComeFromTheShippedResources()
         {
             Assert.Equal("< Back", DisplayStrings.BackButton);

@@ -126,7 +126,7 @@ namespace ZMouseUI.WpfInfrastructure.Models.InputActions
         {
             if (!IsRegionBelowUserPercentage)
             {
-                ActiveState = ActiveStateOption.Release;
+                ActiveState = ActiveStateOption.WhenInput;
                 StartPercentageTenths = Convert.ToUInt16(Percentage * 10);
                 EndPercentageTenths = 1000;
                 // Example: 60 percent with hysteresis 10 gives exit start 500 tenths, unless that
