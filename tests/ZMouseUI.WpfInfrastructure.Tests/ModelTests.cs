@@ -76,6 +76,40 @@ namespace ZMouseUI.WpfInfrastructure.Tests
             Assert.Equal(ActiveStateOption.Release, type.ActiveState);
         }
 
+        private static DpiConfigureOutputAction DpiLevels(params byte[] dpis)
+        {
+            var item = new DpiConfigureOutputActionItem();
+            foreach (var dpi in dpis) item.Levels.Add(new ZMouseConfig.SubTypes.DpiValue { XDpi = dpi, YDpi = dpi });
+            return new DpiConfigureOutputAction(item);
+        }
+
+        [Fact]
+        public void DeletingADpiLevelKeepsTheDefaultOnAStoredLevel()
+        {
+            var before = DpiLevels(10, 20, 30, 40);
+            before.DefaultLevel = before.DpiLevels[2];
+            before.RemoveDpiLevel(before.DpiLevels[0]);
+            Assert.Equal(1, before.DpiConfigureOutputActionItem.DefaultLevelIndex);
+            Assert.Equal(30, before.DefaultLevel.XDpi);
+
+            var deleted = DpiLevels(10, 20, 30);
+            deleted.DefaultLevel = deleted.DpiLevels[1];
+            deleted.RemoveDpiLevel(deleted.DpiLevels[1]);
+            deleted.AddDpiLevel();
+            Assert.Same(deleted.DpiLevels[deleted.DefaultLevelIndex], deleted.DefaultLevel);
+        }
+
+        [Fact]
+        public void ALevelCanBeAddedAfterTheLastIsDeleted()
+        {
+            var dpi = DpiLevels(10);
+            dpi.RemoveDpiLevel(dpi.DpiLevels[0]);
+            dpi.AddDpiLevel();
+
+            Assert.Single(dpi.DpiConfigureOutputActionItem.Levels);
+            Assert.True(dpi.DpiConfigureOutputActionItem.IsValid);
+        }
+
         [Fact]
         public void DisplayStringsComeFromTheShippedResources()
         {

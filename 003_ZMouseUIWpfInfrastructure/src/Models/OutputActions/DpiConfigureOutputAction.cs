@@ -112,15 +112,24 @@ namespace ZMouseUI.WpfInfrastructure.Models.OutputActions
         public void RemoveDpiLevel(ObservableDpiValue observableDpiValue)
         {
             PropertyChangedEventManager.RemoveHandler(observableDpiValue, ObservableDpiValueOnPropertyChanged, string.Empty);
+            var index = DpiLevels.IndexOf(observableDpiValue);
             DpiLevels.Remove(observableDpiValue);
 
-            // Keeps the default index inside the shrunken list, e.g. index 3 with 3 levels left
-            // becomes 2. If the list becomes empty, decrementing past 0 wraps the byte.
-            while (DefaultLevelIndex >= DpiLevels.Count)
+            // A level removed before the default moves the default one place down.
+            if (index >= 0 && index < DefaultLevelIndex)
             {
                 --DefaultLevelIndex;
             }
 
+            // Keeps the default index inside the shrunken list, e.g. index 3 with 3 levels left
+            // becomes 2. If the list becomes empty, the index stays 0.
+            while (DefaultLevelIndex > 0 && DefaultLevelIndex >= DpiLevels.Count)
+            {
+                --DefaultLevelIndex;
+            }
+
+            // The removed level may be the cached default, so the default is read again from the index.
+            _defaultLevel = null;
             OnPropertyChanged("DefaultLevel");
 
             // With a single level left, separate X and Y values are switched off.
@@ -144,9 +153,9 @@ namespace ZMouseUI.WpfInfrastructure.Models.OutputActions
         {
             if (DpiLevels.Count < 10)
             {
-                // The new level copies the last level's X and Y values. Last throws if the list is
-                // empty.
-                var current = DpiLevels.Last();
+                // The new level copies the last level's X and Y values, or takes 1 and 1 if the
+                // list is empty.
+                var current = DpiLevels.LastOrDefault() ?? new ObservableDpiValue(new DpiValue());
                 ObservableDpiValue newlevel = new ObservableDpiValue(new DpiValue { XDpi = current.XDpi, YDpi = current.YDpi });
                 PropertyChangedEventManager.AddHandler(newlevel, ObservableDpiValueOnPropertyChanged, string.Empty);
                 DpiLevels.Add(newlevel);
