@@ -13,9 +13,9 @@ namespace ZMouseUI.WpfInfrastructure.Icons
         {
             InitializeComponent();
 
-            // Setting the control as its own DataContext lets the XAML bind to CogColour, but it
-            // replaces any DataContext the parent would have passed down.
-            DataContext = this;
+            // Only the path binds to this control, so CogColour reaches the drawing while the
+            // control's own DataContext stays inherited from its parent.
+            Path.DataContext = this;
         }
 
         public SolidColorBrush CogColour
