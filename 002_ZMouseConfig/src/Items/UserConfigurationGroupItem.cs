@@ -78,25 +78,34 @@ namespace ZMouseConfig.Items
                     .ToList();
 
                 if (InfoProperties.HasFlag(GroupInfoProperties.HasName))
-                    ret.AddRange(new byte[] { (byte)Math.Min(Name.Length, 255)}.Concat(Encoding.ASCII.GetBytes(Name).Take(255)));
+                    ret.AddRange(LengthAndAscii(Name));
                 if (InfoProperties.HasFlag(GroupInfoProperties.HasShortName))
-                    ret.AddRange(new byte[] { (byte)Math.Min(ShortName.Length, 255)}.Concat(Encoding.ASCII.GetBytes(ShortName).Take(255)));
+                    ret.AddRange(LengthAndAscii(ShortName));
                 if (InfoProperties.HasFlag(GroupInfoProperties.HasDescription))
-                    ret.AddRange(new byte[] { (byte)Math.Min(Description.Length, 255)}.Concat(Encoding.ASCII.GetBytes(Description).Take(255)));
+                    ret.AddRange(LengthAndAscii(Description));
                 if (InfoProperties.HasFlag(GroupInfoProperties.HasCreationUser))
-                    ret.AddRange(new byte[] { (byte)Math.Min(CreationUser.Length, 255)}.Concat(Encoding.ASCII.GetBytes(CreationUser).Take(255)));
+                    ret.AddRange(LengthAndAscii(CreationUser));
                 if (InfoProperties.HasFlag(GroupInfoProperties.HasModificationUser))
-                    ret.AddRange(new byte[] { (byte)Math.Min(ModificationUser.Length, 255)}.Concat(Encoding.ASCII.GetBytes(ModificationUser).Take(255)));
+                    ret.AddRange(LengthAndAscii(ModificationUser));
 
                 // Dates are sent as UTC at minute precision, a fixed 17 characters. For example,
                 // 2020-01-02 03:04 UTC is packed as "2020-01-02T03:04Z".
                 if (InfoProperties.HasFlag(GroupInfoProperties.HasCreationDate))
-                    ret.AddRange(new byte[] { (byte)CreationDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mmZ", CultureInfo.InvariantCulture).Length }.Concat(Encoding.ASCII.GetBytes(CreationDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mmZ", CultureInfo.InvariantCulture))));
+                    ret.AddRange(LengthAndAscii(CreationDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mmZ", CultureInfo.InvariantCulture)));
                 if (InfoProperties.HasFlag(GroupInfoProperties.HasModificationDate))
-                    ret.AddRange(new byte[] { (byte)ModificationDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mmZ", CultureInfo.InvariantCulture).Length }.Concat(Encoding.ASCII.GetBytes(ModificationDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mmZ", CultureInfo.InvariantCulture))));
+                    ret.AddRange(LengthAndAscii(ModificationDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mmZ", CultureInfo.InvariantCulture)));
 
                 return ret;
             }
+        }
+
+        /// <summary>
+        /// A length byte and the text's ASCII bytes, cut at 255 so that the length byte holds.
+        /// </summary>
+        private static IEnumerable<byte> LengthAndAscii(string text)
+        {
+            var bytes = Encoding.ASCII.GetBytes(text).Take(255).ToArray();
+            return new[] { (byte)bytes.Length }.Concat(bytes);
         }
 
         public override IEnumerable<byte> VariableContent
@@ -184,11 +193,8 @@ namespace ZMouseConfig.Items
 
             public void RemoveAt(int index)
             {
-                var item = _items[index];
-                // Children are detached first, as in Remove; that may shift the item's position.
-                item.Children.Clear();
-                _items.Remove(item);
-                item.ParentGroupCollection = null;
+                // Remove detaches the children first, which may shift the item's position.
+                Remove(_items[index]);
             }
 
             public ActionMappingItem this[int index]
