@@ -59,15 +59,15 @@ namespace BlfwkDotNet
         /// unmanaged buffer is needed.
         /// </summary>
         [DllImport("blfwk_wrapper", CallingConvention = CallingConvention.Cdecl, EntryPoint = "getFlshSize")]
-        public static extern int GetFlshSizeByPtr(IntPtr updater, out uint flashSize,
+        public static extern int GetFlashSizeByPtr(IntPtr updater, out uint flashSize,
                                       StringBuilder errorMessage, uint maxErrorMessageLen);
 
 
         /// <summary>
-        /// The out parameter is named flashSize, but the native entry point is getSectorSize.
+        /// Returns the flash sector size through an out parameter.
         /// </summary>
         [DllImport("blfwk_wrapper", CallingConvention = CallingConvention.Cdecl, EntryPoint = "getSectorSize")]
-        public static extern int GetSectorSizeByPtr(IntPtr updater, out uint flashSize,
+        public static extern int GetSectorSizeByPtr(IntPtr updater, out uint sectorSize,
                                       StringBuilder errorMessage, uint maxErrorMessageLen);
 
         /// <summary>
