@@ -201,7 +201,6 @@ namespace BlfwkDotNet
                                StringBuilder errorMessage, uint maxErrorMessageLen)
         {
             // up to two words on current KBoot implementation
-            int[] realResult;
             // Eight bytes hold the two 32-bit words that match the limit of 2 passed to
             // DoGetProperty.
             IntPtr propertyValues = Marshal.AllocHGlobal(8 /* max 2 ints in KBoot*/);
@@ -213,13 +212,11 @@ namespace BlfwkDotNet
             // The array length comes from the count the native side reports, and the copy below
             // trusts that count. A status other than 0 still goes through the copy with whatever
             // count was returned.
-            realResult = new int[numResults];
-            Marshal.Copy(propertyValues, realResult, 0, numResults);
+            result = new int[numResults];
+            Marshal.Copy(propertyValues, result, 0, numResults);
             // The native buffer is freed only after its contents have been copied into the managed
             // array.
             Marshal.FreeHGlobal(propertyValues); 
-
-            result = realResult;
 
             // The native status is passed back unchanged; result is filled in even when the call
             // failed.
@@ -238,14 +235,12 @@ namespace BlfwkDotNet
 
             // The managed array always has the requested length, not the number of bytes actually
             // read, so on failure it holds whatever the unmanaged block contained.
-            byte[] realResult = new byte[length];
-            Marshal.Copy(readResults, realResult, 0, length);
+            result = new byte[length];
+            Marshal.Copy(readResults, result, 0, length);
             // The unmanaged block is released right after the copy and is never exposed to the
             // caller.
             Marshal.FreeHGlobal(readResults);
 
-            // The out parameter is assigned whatever status is returned, as the compiler requires.
-            result = realResult;
             return status;
         }
     }
