@@ -20,7 +20,7 @@ namespace SystemFileLock
         /// Keyed by file name, not full path, so same-named files in different folders share one
         /// counter. Ids start at 1 and rise per name, e.g. 1, 2, 3.
         /// </summary>
-        private static readonly Dictionary<string, int> IdCountByFilepath = new Dictionary<string, int>(StringComparer.Ordinal);
+        private static readonly Dictionary<string, int> IdCountByFileName = new Dictionary<string, int>(StringComparer.Ordinal);
 
         private readonly int Id;
 
@@ -48,13 +48,13 @@ namespace SystemFileLock
             // of the counter must not interleave.
             lock (IdLock)
             {
-                if (!IdCountByFilepath.ContainsKey(file.Name))
+                if (!IdCountByFileName.ContainsKey(file.Name))
                 {
-                    IdCountByFilepath[file.Name] = 1;
+                    IdCountByFileName[file.Name] = 1;
                 }
 
-                this.Id = IdCountByFilepath[file.Name];
-                IdCountByFilepath[file.Name] = this.Id + 1;
+                this.Id = IdCountByFileName[file.Name];
+                IdCountByFileName[file.Name] = this.Id + 1;
             }
         }
 
