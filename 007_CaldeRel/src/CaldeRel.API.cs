@@ -90,8 +90,8 @@ namespace CaldeRel
             var newFlashConfig = new byte[fileRedactionResult.FlashConfig.Length];
             fileRedactionResult.FlashConfig.CopyTo(newFlashConfig, 0);
             newFlashConfig[11] = 0x7f; // set PTS
-            var fsec = (byte)(fileRedactionResult.FlashConfig[SerialNumberOffset] | (byte)0x03);
-            newFlashConfig[SerialNumberOffset] = fsec;
+            var fsec = (byte)(fileRedactionResult.FlashConfig[12] | (byte)0x03);
+            newFlashConfig[12] = fsec;
             var fosc = (byte)(fileRedactionResult.FlashConfig[13] | (byte)0xC0);
             newFlashConfig[13] = fosc;
 
@@ -130,7 +130,7 @@ namespace CaldeRel
             fileRedactionResult.FlashConfig.CopyTo(newFlashConfig2, 0);
             lockKey.CopyTo(newFlashConfig2, 0);
             newFlashConfig2[11] = 0x7f; // reset PTS
-            newFlashConfig2[SerialNumberOffset] = fsec;
+            newFlashConfig2[12] = fsec;
 
             log?.Invoke($"Start set Flash Config for firmware {newFlashConfig2.Length} @ {FlashConfigBlockAddress}");
             await DoEraseWriteVerifyWithRetries(FlashConfigBlockAddress, (uint)newFlashConfig2.Length, newFlashConfig2, crpFailPoint, log);
