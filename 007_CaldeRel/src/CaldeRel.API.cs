@@ -43,7 +43,7 @@ namespace CaldeRel
 
         public void Dispose()
         {
-            Task.Delay(MaxErrorLen).Wait();
+            Task.Delay(500).Wait();
             Blfwk.Disconnect(_connectionHandle);
         }
 
