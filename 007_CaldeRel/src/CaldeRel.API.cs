@@ -90,9 +90,9 @@ namespace CaldeRel
             var newFlashConfig = new byte[fileRedactionResult.FlashConfig.Length];
             fileRedactionResult.FlashConfig.CopyTo(newFlashConfig, 0);
             newFlashConfig[11] = 0x7f; // set PTS
-            var fsec = (byte)(fileRedactionResult.FlashConfig[12] | (byte)0x03);
+            var fsec = (byte)(fileRedactionResult.FlashConfig[12] | 0x03);
             newFlashConfig[12] = fsec;
-            var fosc = (byte)(fileRedactionResult.FlashConfig[13] | (byte)0xC0);
+            var fosc = (byte)(fileRedactionResult.FlashConfig[13] | 0xC0);
             newFlashConfig[13] = fosc;
 
             var crpFailPoint = EraseWriteFailPoint.None;
