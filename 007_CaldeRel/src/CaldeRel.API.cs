@@ -270,9 +270,9 @@ namespace CaldeRel
                 if (!skipFirstErase || i != 0)
                 {
                     message.Clear();
-                    var readFactoryPermanentSuccess = await Blfwk.InvokeWithRetriesAsync(nameof(Blfwk.EraseFlashRegion),
+                    var eraseSuccess = await Blfwk.InvokeWithRetriesAsync(nameof(Blfwk.EraseFlashRegion),
                         (msg, maxErrorLen) => Blfwk.EraseFlashRegion(_connectionHandle, address, length, msg, maxErrorLen), message, log);
-                    if (!readFactoryPermanentSuccess)
+                    if (!eraseSuccess)
                     {
                         message.Insert(0, $"Failed in erase phase of erase/write/verify.\n");
                         continue;
@@ -280,9 +280,9 @@ namespace CaldeRel
                 }
 
                 message.Clear();
-                var writeFactoryPermanentSuccess = await Blfwk.InvokeWithRetriesAsync(nameof(Blfwk.WriteFlashData), 
+                var writeSuccess = await Blfwk.InvokeWithRetriesAsync(nameof(Blfwk.WriteFlashData), 
                     (msg, maxErrorLen) => Blfwk.WriteFlashData(_connectionHandle, address, data, length, msg, maxErrorLen), message, log);
-                if (!writeFactoryPermanentSuccess)
+                if (!writeSuccess)
                 {
                     message.Insert(0, $"Failed in write phase of erase/write/verify.\n");
                     continue;
@@ -290,9 +290,9 @@ namespace CaldeRel
 
                 byte[] verifyData = null;
                 message.Clear();
-                var verifyFactoryPermanentSuccess = await Blfwk.InvokeWithRetriesAsync(nameof(Blfwk.ReadFlash),
+                var verifySuccess = await Blfwk.InvokeWithRetriesAsync(nameof(Blfwk.ReadFlash),
                    (msg, maxErrorLen) => Blfwk.ReadFlash(_connectionHandle, address, (int)length, out verifyData, msg, maxErrorLen), message, log);
-                if (!verifyFactoryPermanentSuccess)
+                if (!verifySuccess)
                 {
                     message.Insert(0, $"Failed in verify read phase of erase/write/verify.\n");
                     continue;
