@@ -45,8 +45,8 @@ namespace CaldeRel
         public static async Task<HexFileRedactionResult> CreateHexFileWithoutSecurityBlockOrBootloaderConfigOrVectors(string filename, string tempFirmwareFile)
         {
             var results = new HexFileRedactionResult();
-            var patchedFirmwareFile = await FileSystem.Current.GetFileFromPathAsync(filename);
-            var lines = (await patchedFirmwareFile.ReadAllTextAsync()).Split(new[] { "\r\n", "\r", "\n" }, StringSplitOptions.None).ToList();
+            var firmwareFile = await FileSystem.Current.GetFileFromPathAsync(filename);
+            var lines = (await firmwareFile.ReadAllTextAsync()).Split(new[] { "\r\n", "\r", "\n" }, StringSplitOptions.None).ToList();
 
             var flashConfigSegmentMarker = ":10040000";
             var bootloaderConfigSegmentMarker = ":1003C000"; // this belongs in flash, but reside just below the application flashConfig
