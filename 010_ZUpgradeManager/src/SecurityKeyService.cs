@@ -56,9 +56,9 @@ namespace ZUpgradeManager
             }
 
             var securityInfo = new SecurityInfo(
-                result.QueryResult.DeviceSerialNumber.Select(new System.Func<int, byte>((int i) => { return (byte)i; })).ToArray(),
-                result.QueryResult.DeviceLockKey.Select(new System.Func<int, byte>((i) => { return (byte)i; })).ToArray(),
-                result.QueryResult.DeviceUniqueId.Select(new System.Func<int, byte>((i) => { return (byte)i; })).ToArray());
+                result.QueryResult.DeviceSerialNumber.Select(i => (byte)i).ToArray(),
+                result.QueryResult.DeviceLockKey.Select(i => (byte)i).ToArray(),
+                result.QueryResult.DeviceUniqueId.Select(i => (byte)i).ToArray());
 
             SecurityInfoBySerialNumber[securityInfo.SerialNumberAsUint64] = securityInfo;
 
