@@ -8,6 +8,7 @@ using Prism.Events;
 using Prism.Interactivity.InteractionRequest;
 using log4net;
 using ZMouseConfig;
+using ZMouseUI.WpfInfrastructure;
 using ZMouseUI.WpfInfrastructure.Models;
 using ZMouseUI.WpfInfrastructure.Resources;
 using Configuration = ZMouseUI.WpfInfrastructure.Configuration;
@@ -56,7 +57,7 @@ namespace QuasaNo.Services
         {
             Directory.CreateDirectory(Path.GetDirectoryName(filePath));
 
-            var fileContents = UserConfiguration.Serialize(configuration.UserConfiguration, 1.ToString());
+            var fileContents = UserConfiguration.Serialize(configuration.UserConfiguration, UiConstants.ConfigCompatibilityVersion.ToString());
             File.WriteAllText(filePath, fileContents);
         }
 
@@ -75,14 +76,14 @@ namespace QuasaNo.Services
             var configFileContents = File.ReadAllText(filePath);
             try
             {
-                string version = 0.ToString();
+                string version = UiConstants.ConfigCompatibilityVersionDefault.ToString();
                 var config = UserConfiguration.Deserialize(configFileContents, ref version);
                 if (Version.TryParse(version, out var newVersion))
                 {
-                    version = 1.ToString();
+                    version = UiConstants.ConfigCompatibilityVersionForOldDriverVersions.ToString();
                 }
 
-                if (int.Parse(version) > 1)
+                if (int.Parse(version) > UiConstants.ConfigCompatibilityVersion)
                 {
                     throw new UserConfigVersionException();
                 }

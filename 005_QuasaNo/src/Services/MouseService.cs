@@ -129,7 +129,7 @@ namespace QuasaNo.Services
             }
             else
             {
-               var devices = ZeeDeviceLowLevel.GetAllEnumeratedDevices(8526, 5).ToArray();
+               var devices = ZeeDeviceLowLevel.GetAllEnumeratedDevices(ZeeMouseInstance.TelbedexVid, ZeeMouseInstance.ZeePid).ToArray();
                if (devices.Any())
                {
                   Log.Warn("***********************ZDevices found that we can not connect to **************************");
@@ -269,7 +269,7 @@ namespace QuasaNo.Services
       public async Task<bool> ShouldPromptToResaveConfig()
       {
          bool shouldPrompt;
-         if (GetBuildIdNumber() < 182)
+         if (GetBuildIdNumber() < UiConstants.FirstMouseVersionWithBootConfigExt)
          {
             shouldPrompt = await HasMouseHadConfigWrittenToFlash();
          }

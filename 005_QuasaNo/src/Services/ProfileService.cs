@@ -229,13 +229,13 @@ namespace QuasaNo.Services
                 return false;
             }
 
-            if (profileName.Length > 18)
+            if (profileName.Length > UiConstants.MaximumProfileNameLength)
             {
                 _eventAggregator.GetEvent<MessageNotificationInteractionRequestedEvent>().Publish(
                     new Prism.Interactivity.InteractionRequest.Notification
                     {
                         Title = DisplayStrings.SorryLabel,
-                        Content = string.Format(DisplayStrings.ProfileNameCannotBeLongerThanStringFormat, 18)
+                        Content = string.Format(DisplayStrings.ProfileNameCannotBeLongerThanStringFormat, UiConstants.MaximumProfileNameLength)
                     });
 
                 return false;

@@ -56,7 +56,7 @@ namespace QuasaNo.ViewModels
     {
         private static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
         private static string DeviceServiceApiUrl => Environment.GetEnvironmentVariable(SecurityKeyService.DeviceServiceUrlVariable) ?? "https://devices.vendor.example/api";
-        private const int CurrentDeviceVersion = 185;
+        private const int CurrentDeviceVersion = UiConstants.DesiredBuildId;
         private readonly IEventAggregator _eventAggregator;
         private readonly IFileService _fileService;
         private readonly IRegionManager _regionManager;

@@ -8,6 +8,7 @@ using Microsoft.Win32;
 using QuasaNo.Services;
 using QuasaNo.ViewModels;
 using CaldeRel;
+using ZMouseUI.WpfInfrastructure;
 using ZMouseUI.WpfInfrastructure.Resources;
 using ZUpgradeManager;
 
@@ -21,7 +22,7 @@ namespace QuasaNo.Views.Popups
         private static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         protected ZUpgradeManager.ZUpgradeManager UpgradeManager { get; }
-        protected readonly TimeSpan ConnectTimeout = TimeSpan.FromSeconds(140);
+        protected readonly TimeSpan ConnectTimeout = UiConstants.FirmwareUpgradeTimeout;
 
         private bool UpgradeInProgress;
         
