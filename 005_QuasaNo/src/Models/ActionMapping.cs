@@ -504,7 +504,7 @@ namespace QuasaNo.Models
 
       var navigationRequest = new NavigationRequest
       {
-        RegionName = "MainRegionName",
+        RegionName = MainRegionName,
         ViewName = "EditOutputActionsView",
         NavigationParameters = parameters
       };

@@ -10,6 +10,7 @@ using Prism.Regions;
 using QuasaNo.Events;
 using QuasaNo.Models;
 using QuasaNo.Services;
+using ZMouseUI.WpfInfrastructure;
 using ZMouseUI.WpfInfrastructure.Resources;
 
 namespace QuasaNo.ViewModels
@@ -103,7 +104,7 @@ namespace QuasaNo.ViewModels
             AddOverrideActionMappingsCommand = new DelegateCommand(AddOverrideActionMappings);
             RemoveOverrideActionMappingsCommand = new DelegateCommand(RemoveOverrideActionMappings);
 
-            MainWindowViewModel = (MainWindowViewModel)regionManager.Regions["MainRegionName"].Context;
+            MainWindowViewModel = (MainWindowViewModel)regionManager.Regions[UiConstants.MainRegionName].Context;
 
             eventAggregator.GetEvent<ActionMappingFilterChangedEvent>().Subscribe(ActionMappingFilterChanged);
             eventAggregator.GetEvent<SelectedProfileChangedEvent>().Subscribe(SelectedProfileChanged);

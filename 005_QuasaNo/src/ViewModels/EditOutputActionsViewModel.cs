@@ -171,7 +171,7 @@ namespace QuasaNo.ViewModels
             ChangeActionMappingCommand = new DelegateCommand<ActionMapping>(ChangeActionMapping);
             NavigateToActionMappingsViewCommand = new DelegateCommand(NavigateToActionMappingsView);
 
-            MainWindowViewModel = (MainWindowViewModel)regionManager.Regions["MainRegionName"].Context;
+            MainWindowViewModel = (MainWindowViewModel)regionManager.Regions[MainRegionName].Context;
         }
 
         protected void NavigateToActionMappingsView()

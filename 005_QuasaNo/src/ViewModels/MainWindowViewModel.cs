@@ -2002,7 +2002,7 @@ namespace QuasaNo.ViewModels
             GoToView(viewName, parameters: null);
         }
 
-        private void GoToView(string viewName, string regionName = "MainRegionName",
+        private void GoToView(string viewName, string regionName = UiConstants.MainRegionName,
             NavigationParameters parameters = null)
         {
             _regionManager.RequestNavigate(regionName, NavigationUriFactory.RelativeUri(viewName), parameters);
