@@ -202,7 +202,7 @@ namespace QuasaNo.Services
          if (result.Result == GeneralControlResult.Success)
          {
             var minSize = (double)Math.Min(result.MaxFlashConfigSize, result.MaxRamConfigSize);
-            var percentUsed = ((double)configBytes.Length / minSize) * 100;
+            var percentUsed = (configBytes.Length / minSize) * 100;
 
             _eventAggregator.GetEvent<MemoryUsedOnMouseChangedEvent>().Publish(percentUsed);
          }

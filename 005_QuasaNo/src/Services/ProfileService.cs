@@ -185,7 +185,7 @@ namespace QuasaNo.Services
                 newRootProfile.AddActionMapping(newActionMapping);
             }
 
-            ((PubSubEvent) _eventAggregator.GetEvent<ConfigurationChangedEvent>()).Publish();
+            _eventAggregator.GetEvent<ConfigurationChangedEvent>().Publish();
             
             RootProfile = newRootProfile;
 

@@ -459,7 +459,7 @@ namespace QuasaNo.ViewModels
                 ConnectToMouse = value;
                 if (ConnectToMouse)
                 {
-                    Task.Run((Func<Task>)(async () => await SaveUserConfigurationAsync()));
+                    Task.Run(async () => await SaveUserConfigurationAsync());
                 }
             }
         }

@@ -208,12 +208,12 @@ namespace QuasaNo.ViewModels
 
             var ledSetOutputActionComposite = (OledScreenAndLogoBacklightCompositeOutputAction) ActionMapping.ActivationOutputActions.First(
                 oa => oa is OledScreenAndLogoBacklightCompositeOutputAction &&
-                 ((OledScreenAndLogoBacklightCompositeOutputAction)oa).SpecificOutputActionItem.TypeId == ZMouseConfig.OutputActionEnums.OutputActionTypeId.LedSet);
+                 oa.SpecificOutputActionItem.TypeId == ZMouseConfig.OutputActionEnums.OutputActionTypeId.LedSet);
             LedSetOutputAction = ledSetOutputActionComposite.LedSetOutputAction;
 
             var oledSetOutputActionComposite = (OledScreenAndLogoBacklightCompositeOutputAction) ActionMapping.ActivationOutputActions.First(
                 oa => oa is OledScreenAndLogoBacklightCompositeOutputAction &&
-                 ((OledScreenAndLogoBacklightCompositeOutputAction)oa).SpecificOutputActionItem.TypeId == ZMouseConfig.OutputActionEnums.OutputActionTypeId.OledSet);
+                 oa.SpecificOutputActionItem.TypeId == ZMouseConfig.OutputActionEnums.OutputActionTypeId.OledSet);
             OledSetOutputAction = oledSetOutputActionComposite.OledSetOutputAction;
 
             var dpiAndTrackingCompositeOutputActions = (DpiAndTrackingCompositeOutputAction) ActionMapping.ActivationOutputActions.First(
