@@ -192,8 +192,7 @@ namespace QuasaNo.Services
 
         public async Task UpdateMouseMemoryUsed()
         {
-            var config = Configuration.UserConfiguration.GetBytes().ToArray();
-            await _mouseService.UpdateMouseMemoryUsed(config);
+            await _mouseService.UpdateMouseMemoryUsed(Configuration.UserConfiguration.GetBytes().ToArray());
         }
 
         private void MemoryUsedOnMouseChanged(double percentage)

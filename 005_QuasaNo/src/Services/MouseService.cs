@@ -214,8 +214,7 @@ namespace QuasaNo.Services
 
       public async Task<CommandResult> SetRamConfigData(byte[] bytes)
       {
-         var result = await _zeeMouse.SetOptionAsync(SetOptionCommand.UserConfigurationGroup.RamConfigData(bytes));
-         return result;
+         return await _zeeMouse.SetOptionAsync(SetOptionCommand.UserConfigurationGroup.RamConfigData(bytes));
       }
 
       public async Task<bool> SaveRamToFlash()

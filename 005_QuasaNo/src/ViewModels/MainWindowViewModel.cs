@@ -249,11 +249,7 @@ namespace QuasaNo.ViewModels
         {
             get
             {
-                object[] objArray = {
-                    DisplayStrings.ApplicationName,
-                    VersionString
-                };
-                return String.Format("{0} {1}", objArray) +
+                return String.Format("{0} {1}", DisplayStrings.ApplicationName, VersionString) +
                        $"{(ChannelSetting.IsAlphaChannel ? $" Alpha - included FW: {CurrentDeviceVersion}" : ChannelSetting.IsBetaChannel ? $" Beta - included FW: {CurrentDeviceVersion}" : String.Empty)}";
             }
         }
