@@ -402,10 +402,10 @@ namespace QuasaNo.Models
     {
       IsEditing = false;
 
-      var existingZMouseButton = InputAction as IZMouseButtonInputAction;
+      var existingZMouseButtonInputAction = InputAction as IZMouseButtonInputAction;
       InputAction newInputAction;
-      if (existingZMouseButton != null 
-          && ZMouseButton.ZMouseForceButtons.Contains(existingZMouseButton.SelectedMouseButton))
+      if (existingZMouseButtonInputAction != null 
+          && ZMouseButton.ZMouseForceButtons.Contains(existingZMouseButtonInputAction.SelectedMouseButton))
       {
         newInputAction = InputAction.Create(InputActionType.Create(InputActionTypeId.ForceSqueeze));
       }

@@ -88,11 +88,11 @@ namespace QuasaNo.Services
 
             foreach (var subProfile in subProfileAdditionsToRoot.ToList())
             {
-                foreach (var subZProfile in subProfile.SubProfiles.ToList())
+                foreach (var subSubProfile in subProfile.SubProfiles.ToList())
                 {
-                    if (profilesToImport.All(p => p.Id != subZProfile.Id))
+                    if (profilesToImport.All(p => p.Id != subSubProfile.Id))
                     {
-                        subProfile.SubProfiles.Remove(subZProfile);
+                        subProfile.SubProfiles.Remove(subSubProfile);
                     }
                 }
             }
@@ -107,11 +107,11 @@ namespace QuasaNo.Services
                     }
                     else
                     {
-                        foreach (var subZProfile in importSubProfile.SubProfiles.ToList())
+                        foreach (var subSubProfile in importSubProfile.SubProfiles.ToList())
                         {
-                            if (profilesToImport.All(p => p.Id != subZProfile.Id))
+                            if (profilesToImport.All(p => p.Id != subSubProfile.Id))
                             {
-                                importSubProfile.SubProfiles.Remove(subZProfile);
+                                importSubProfile.SubProfiles.Remove(subSubProfile);
                             }
                         }
                     }

@@ -113,10 +113,10 @@ namespace QuasaNo.Services
 
         private void InvalidateConfig(string filePath)
         {
-            var filePathWithoutExtension = Path.GetFileNameWithoutExtension(filePath);
+            var fileNameWithoutExtension = Path.GetFileNameWithoutExtension(filePath);
             var newFilePath = filePath.Replace(
-                filePathWithoutExtension,
-                filePathWithoutExtension + DisplayStrings.InvalidLabel + DateTime.Now.ToString("s").Replace(":", "-"));
+                fileNameWithoutExtension,
+                fileNameWithoutExtension + DisplayStrings.InvalidLabel + DateTime.Now.ToString("s").Replace(":", "-"));
             File.Move(filePath, newFilePath);
             _eventAggregator.GetEvent<MessageNotificationInteractionRequestedEvent>().Publish(new Notification
             {

@@ -119,25 +119,25 @@ namespace QuasaNo.Services
             }
             private set
             {
-                var configSetProfileOutputActionProfileJumpId = ((ProfilesAndSettingsCompositeOutputAction) ConfigSetActionMapping.ActivationOutputActions
+                var profileJumpOutputAction = ((ProfilesAndSettingsCompositeOutputAction) ConfigSetActionMapping.ActivationOutputActions
                     .Single(oa => oa is ProfilesAndSettingsCompositeOutputAction)).ProfileJumpOutputAction;
 
                 if (ReferenceEquals(value, RootProfile))
                 {
-                    configSetProfileOutputActionProfileJumpId.ProfileJumpId.ProfileIndex = null;
-                    configSetProfileOutputActionProfileJumpId.ProfileJumpId.SubProfileIndex = null;
+                    profileJumpOutputAction.ProfileJumpId.ProfileIndex = null;
+                    profileJumpOutputAction.ProfileJumpId.SubProfileIndex = null;
                 }
                 else if (RootProfile.SubProfiles.Contains(value))
                 {
-                    configSetProfileOutputActionProfileJumpId.ProfileJumpId.ProfileIndex = (byte) RootProfile.SubProfiles.IndexOf(value);
-                    configSetProfileOutputActionProfileJumpId.ProfileJumpId.SubProfileIndex = null;
+                    profileJumpOutputAction.ProfileJumpId.ProfileIndex = (byte) RootProfile.SubProfiles.IndexOf(value);
+                    profileJumpOutputAction.ProfileJumpId.SubProfileIndex = null;
                 }
                 else
                 {
                     var parentProfile = RootProfile.SubProfiles.First(p => p.SubProfiles.Contains(value));
 
-                    configSetProfileOutputActionProfileJumpId.ProfileJumpId.ProfileIndex = (byte) RootProfile.SubProfiles.IndexOf(parentProfile);
-                    configSetProfileOutputActionProfileJumpId.ProfileJumpId.SubProfileIndex = (byte) parentProfile.SubProfiles.IndexOf(value);
+                    profileJumpOutputAction.ProfileJumpId.ProfileIndex = (byte) RootProfile.SubProfiles.IndexOf(parentProfile);
+                    profileJumpOutputAction.ProfileJumpId.SubProfileIndex = (byte) parentProfile.SubProfiles.IndexOf(value);
                 }
 
                 _eventAggregator.GetEvent<ActiveProfileChangedEvent>().Publish();

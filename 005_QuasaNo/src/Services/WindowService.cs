@@ -81,9 +81,9 @@ namespace QuasaNo.Services
         public void ShowFirmwareUpgradeWindow()
         {
             var mainWindow = Application.Current.MainWindow;
-            var settingsWindow = new UpgradeFirmwareWindow(mainWindow);
-            settingsWindow.Show();
-            settingsWindow.Focus();
+            var upgradeFirmwareWindow = new UpgradeFirmwareWindow(mainWindow);
+            upgradeFirmwareWindow.Show();
+            upgradeFirmwareWindow.Focus();
         }
 
         public OpenFileDialog GetFirmwareOpenFileDialog()

@@ -326,10 +326,10 @@ namespace QuasaNo.ViewModels
 
         public virtual void OnNavigatedTo(NavigationContext navigationContext)
         {
-            bool _isEditingActivationOutputs;
-            if (bool.TryParse(navigationContext.Parameters[@"EditActivationOutputs"].ToString(), out _isEditingActivationOutputs))
+            bool isEditingActivationOutputs;
+            if (bool.TryParse(navigationContext.Parameters[@"EditActivationOutputs"].ToString(), out isEditingActivationOutputs))
             {
-                IsEditingActivationOutputs = _isEditingActivationOutputs;
+                IsEditingActivationOutputs = isEditingActivationOutputs;
             }
             else
             {

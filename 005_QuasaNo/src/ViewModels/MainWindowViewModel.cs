@@ -624,8 +624,8 @@ namespace QuasaNo.ViewModels
                         return;
                     }
 
-                    var has = await MouseService.HasMouseBeenFactoryReset();
-                    if (has)
+                    var hasBeenFactoryReset = await MouseService.HasMouseBeenFactoryReset();
+                    if (hasBeenFactoryReset)
                     {
                         ConnectToMouse = false;
                         return;
@@ -737,13 +737,13 @@ namespace QuasaNo.ViewModels
                 IsFirmwareUpdateRequired = false;
                 IsFirmwareCheckingEnabled = true;
                 var client = new DeviceServiceClient(DeviceServiceApiUrl);
-                var driverUpdateResult = await client.GetLatestDriverInformationAsync(
+                var betaDriverUpdateResult = await client.GetLatestDriverInformationAsync(
                     DeviceTypeEnum.TelbedexOne,
                     PlatformTypeEnum.Windows,
                     ReleaseChannelEnum.Beta,
                     password);
 
-                if (driverUpdateResult.Success)
+                if (betaDriverUpdateResult.Success)
                 {
                     Log.Info("Changed to Beta channel");
 
@@ -752,7 +752,7 @@ namespace QuasaNo.ViewModels
                 }
                 else
                 {
-                    if (driverUpdateResult.NetworkExceptionOccured)
+                    if (betaDriverUpdateResult.NetworkExceptionOccured)
                     {
                         MessageNotificationInteractionRequest.Raise(
                             new Notification
@@ -764,13 +764,13 @@ namespace QuasaNo.ViewModels
                         return;
                     }
 
-                    var driverUpdateResult2 = await client.GetLatestDriverInformationAsync(
+                    var alphaDriverUpdateResult = await client.GetLatestDriverInformationAsync(
                         DeviceTypeEnum.TelbedexOne,
                         PlatformTypeEnum.Windows,
                         ReleaseChannelEnum.Alpha,
                         password);
 
-                    if (driverUpdateResult2.Success)
+                    if (alphaDriverUpdateResult.Success)
                     {
                         Log.Info("Changed to Alpha channel");
 
@@ -780,7 +780,7 @@ namespace QuasaNo.ViewModels
                     }
                     else
                     {
-                        if (driverUpdateResult2.NetworkExceptionOccured)
+                        if (alphaDriverUpdateResult.NetworkExceptionOccured)
                         {
                             MessageNotificationInteractionRequest.Raise(
                                 new Notification
@@ -1048,7 +1048,7 @@ namespace QuasaNo.ViewModels
         {
             try
             {
-                var hasSetup = Setup();
+                var isFirstRun = Setup();
 
                 SelectProfile(ActiveProfile);
                 GoToProfileConfigurationView();
@@ -1097,7 +1097,7 @@ namespace QuasaNo.ViewModels
                         }
                     }
 
-                    if (hasSetup)
+                    if (isFirstRun)
                     {
                         MessageNotificationInteractionRequest.Raise(new Notification
                         {
@@ -1142,8 +1142,8 @@ namespace QuasaNo.ViewModels
 
             _fileService.CopyStarterMappingsToDocumentsFolder();
 
-            var hasFirstRunTakenPlace = !Settings.Default.HasBeenRunBefore;
-            if (hasFirstRunTakenPlace)
+            var isFirstRun = !Settings.Default.HasBeenRunBefore;
+            if (isFirstRun)
             {
                 LoadConfiguration(FileService.StarterMappingsFilePath);
                 Settings.Default.HasBeenRunBefore = true;
@@ -1159,7 +1159,7 @@ namespace QuasaNo.ViewModels
             UpdateRepeatLoops();
             ProfileService.UpdateProfileJumpIds();
 
-            return hasFirstRunTakenPlace;
+            return isFirstRun;
         }
 
         private async Task CheckForDriverUpdate()
@@ -2079,9 +2079,9 @@ namespace QuasaNo.ViewModels
                 }
             };
 
-            foreach (var abutton in ColumnZeroMousePositionButtons.Union(ColumnOneMousePositionButtons))
+            foreach (var button in ColumnZeroMousePositionButtons.Union(ColumnOneMousePositionButtons))
             {
-                abutton.Command = SetActionMappingFilterCommand;
+                button.Command = SetActionMappingFilterCommand;
             }
         }
 

@@ -216,9 +216,9 @@ namespace QuasaNo.ViewModels
                  oa.SpecificOutputActionItem.TypeId == ZMouseConfig.OutputActionEnums.OutputActionTypeId.OledSet);
             OledSetOutputAction = oledSetOutputActionComposite.OledSetOutputAction;
 
-            var dpiAndTrackingCompositeOutputActions = (DpiAndTrackingCompositeOutputAction) ActionMapping.ActivationOutputActions.First(
+            var dpiAndTrackingCompositeOutputAction = (DpiAndTrackingCompositeOutputAction) ActionMapping.ActivationOutputActions.First(
                     (oa) => oa is DpiAndTrackingCompositeOutputAction);
-            LiftOffSelectOutputAction = dpiAndTrackingCompositeOutputActions.LiftOffSelectOutputAction;
+            LiftOffSelectOutputAction = dpiAndTrackingCompositeOutputAction.LiftOffSelectOutputAction;
 
             var gameDeviceSelectCompositeOutputAction = (GameDeviceSelectCompositeOutputAction)
                                                          ActionMapping.ActivationOutputActions.First((oa) => oa is GameDeviceSelectCompositeOutputAction);
