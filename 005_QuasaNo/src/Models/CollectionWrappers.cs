@@ -58,10 +58,10 @@ namespace QuasaNo.Models
         private ObservableCollection<T> _wrappedCollection;
         private readonly int _offset;
 
-        public SubSetObservableCollection(ObservableCollection<T> wrappedCollection, int offsetOffSubset)
+        public SubSetObservableCollection(ObservableCollection<T> wrappedCollection, int offset)
         {
             _wrappedCollection = wrappedCollection;
-            _offset = offsetOffSubset;
+            _offset = offset;
             if (_wrappedCollection != null)
             {
                 _wrappedCollection.CollectionChanged += WrappedCollection_CollectionChanged;

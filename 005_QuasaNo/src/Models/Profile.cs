@@ -114,9 +114,9 @@ namespace QuasaNo.Models
         {
             if (actionMapping == null) return;
             UserConfigurationGroupItem.ActionMappings.Add(actionMapping.ActionMappingItem);
-            foreach (var dependend in actionMapping.DependentActionMappings)
+            foreach (var dependent in actionMapping.DependentActionMappings)
             {
-                AddActionMapping(dependend);
+                AddActionMapping(dependent);
             }
             UpdatePublicActionMappings();
         }

@@ -225,7 +225,7 @@ namespace QuasaNo.ViewModels
             RepeatWaitStopCompositeOutputAction repeatWaitStopCompositeOutputAction = outputAction as RepeatWaitStopCompositeOutputAction;
             if (repeatWaitStopCompositeOutputAction != null)
             {
-                repeatWaitStopCompositeOutputAction.GoToOutputActionOutputAction.Indexes = GetPreceedingOutputActionIndexes(repeatWaitStopCompositeOutputAction);
+                repeatWaitStopCompositeOutputAction.GoToOutputActionOutputAction.Indexes = GetPrecedingOutputActionIndexes(repeatWaitStopCompositeOutputAction);
                 repeatWaitStopCompositeOutputAction.StopLoopingOutputAction.RepeatLoops = this.MainWindowViewModel.RepeatLoops;
             }
 
@@ -257,7 +257,7 @@ namespace QuasaNo.ViewModels
             PropertyChangedEventManager.AddHandler(outputAction, OnIsValidChanged, "IsValid");
         }
 
-        private List<byte> GetPreceedingOutputActionIndexes(RepeatWaitStopCompositeOutputAction repeatWaitStopCompositeOutputAction)
+        private List<byte> GetPrecedingOutputActionIndexes(RepeatWaitStopCompositeOutputAction repeatWaitStopCompositeOutputAction)
         {
             int index = OutputActions
                 .TakeWhile(oa => oa != repeatWaitStopCompositeOutputAction)

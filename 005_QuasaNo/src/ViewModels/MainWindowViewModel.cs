@@ -88,7 +88,7 @@ namespace QuasaNo.ViewModels
         public List<LoopId> RepeatLoops { get; set; } = new List<LoopId>();
         private bool _isFirmwareCheckingEnabled = true;
         private double _upgradeProgress = 0.0;
-        private bool _isFirmwareUpdatewaitingForBootloader;
+        private bool _isFirmwareUpdateWaitingForBootloader;
 
         public MainWindowViewModel(IRegionManager regionManager,
             IEventAggregator eventAggregator,
@@ -510,10 +510,10 @@ namespace QuasaNo.ViewModels
             set => SetProperty(ref _finishedUpgradingFirmware, value);
         }
 
-        public bool IsFirmwareUpdatewaitingForBootloader
+        public bool IsFirmwareUpdateWaitingForBootloader
         {
-            get => _isFirmwareUpdatewaitingForBootloader;
-            set => SetProperty(ref _isFirmwareUpdatewaitingForBootloader, value);
+            get => _isFirmwareUpdateWaitingForBootloader;
+            set => SetProperty(ref _isFirmwareUpdateWaitingForBootloader, value);
         }
 
         public bool IsCheckingForDriverUpdates
@@ -577,7 +577,7 @@ namespace QuasaNo.ViewModels
 
         private void FirmwareProgressChanged(FirmwareUpdateProgressEventArgs firmwareUpdateProgressEventArgs)
         {
-            IsFirmwareUpdatewaitingForBootloader =
+            IsFirmwareUpdateWaitingForBootloader =
                 firmwareUpdateProgressEventArgs.State == FirmwareUpgradeState.WaitingForBootloader;
             UpgradeProgress = firmwareUpdateProgressEventArgs.Percentage;
         }
@@ -1359,7 +1359,7 @@ namespace QuasaNo.ViewModels
                 }
 
                 UpgradeProgress = 0;
-                IsFirmwareUpdatewaitingForBootloader = false;
+                IsFirmwareUpdateWaitingForBootloader = false;
                 FinishedUpgradingFirmware = false;
                 IsUpgradingFirmware = true;
                 var result = await MouseService.UpgradeFirmwareAsync();
