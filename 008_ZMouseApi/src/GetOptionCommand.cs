@@ -57,7 +57,7 @@ namespace ZMouseApi
 
             public static GetOptionCommand DebugEnabled
             {
-                get { return Create( GroupId.System, TargetId.Control_Option_GroupCount, null ); }
+                get { return Create( GroupId.System, TargetId.System_Option_DebugEnable, null ); }
             }
 
             public static GetOptionCommand SystemEventReportEnabled
@@ -112,12 +112,12 @@ namespace ZMouseApi
 
             public static GetOptionCommand HidEnabled
             {
-                get { return Create( GroupId.Events, TargetId.Control_Option_GroupCount, null ); }
+                get { return Create( GroupId.Events, TargetId.Events_Option_HIDEnable, null ); }
             }
 
             public static GetOptionCommand InputEnabled
             {
-                get { return Create( GroupId.Events, TargetId.System_Option_CpuUniqueId, null ); }
+                get { return Create( GroupId.Events, TargetId.Events_Option_InputEnable, null ); }
             }
         }
 
@@ -127,22 +127,22 @@ namespace ZMouseApi
 
             public static GetOptionCommand RamConfigData
             {
-                get { return Create( GroupId.UserConfiguration, TargetId.Control_Option_GroupCount, null ); }
+                get { return Create( GroupId.UserConfiguration, TargetId.UserConfiguration_Option_RamConfigData, null ); }
             }
 
             public static GetOptionCommand FlashConfigData
             {
-                get { return Create( GroupId.UserConfiguration, TargetId.Control_Option_GroupDetails, null ); }
+                get { return Create( GroupId.UserConfiguration, TargetId.UserConfiguration_Option_FlashConfigData, null ); }
             }
 
             public static GetOptionCommand ConfigDataInfo
             {
-                get { return Create( GroupId.UserConfiguration, TargetId.System_Option_CpuUniqueId, null ); }
+                get { return Create( GroupId.UserConfiguration, TargetId.UserConfiguration_Option_ConfigDataInfo, null ); }
             }
 
             public static GetOptionCommand CurrentProfile
             {
-                get { return Create( GroupId.UserConfiguration, TargetId.System_Action_UserDataReset, null ); }
+                get { return Create( GroupId.UserConfiguration, TargetId.UserConfiguration_Option_CurrentProfile, null ); }
             }
         }
 
@@ -152,12 +152,12 @@ namespace ZMouseApi
 
             public static GetOptionCommand LiftOff
             {
-                get { return Create( GroupId.SurfaceMovement, TargetId.Control_Option_GroupCount, null ); }
+                get { return Create( GroupId.SurfaceMovement, TargetId.SurfaceMovement_Option_Liftoff, null ); }
             }
 
             public static GetOptionCommand DPI
             {
-                get { return Create( GroupId.SurfaceMovement, TargetId.Control_Option_OptionDetails, null ); }
+                get { return Create( GroupId.SurfaceMovement, TargetId.SurfaceMovement_Option_Dpi, null ); }
             }
         }
 
@@ -169,7 +169,7 @@ namespace ZMouseApi
             {
                 get
                 {
-                    return Create( GroupId.Force, TargetId.Control_Option_GroupCount, null );
+                    return Create( GroupId.Force, TargetId.Force_Option_CalibrationData, null );
                 }
             }
         }
@@ -182,7 +182,7 @@ namespace ZMouseApi
             {
                 get
                 {
-                    return Create( GroupId.AuxPort, TargetId.System_Option_CpuUniqueId, null );
+                    return Create( GroupId.AuxPort, TargetId.AuxPort_Option_Sense, null );
                 }
             }
 
@@ -204,7 +204,7 @@ namespace ZMouseApi
             {
                 get
                 {
-                    return Create( GroupId.Test, TargetId.Control_Option_GroupCount, null );
+                    return Create( GroupId.Test, TargetId.TestGroup_Option_ScratchData, null );
                 }
             }
 
@@ -212,7 +212,7 @@ namespace ZMouseApi
             {
                 get
                 {
-                    return Create( GroupId.Test, TargetId.Control_Option_GroupDetails, null );
+                    return Create( GroupId.Test, TargetId.TestGroup_Option_ConfigStorage, null );
                 }
             }
 
@@ -220,7 +220,7 @@ namespace ZMouseApi
             {
                 get
                 {
-                    return Create( GroupId.Test, TargetId.Control_Option_OptionDetails, null );
+                    return Create( GroupId.Test, TargetId.TestGroup_Option_FactoryChangeableRegion, null );
                 }
             }
         }

@@ -35,7 +35,7 @@ namespace ZMouseApi
 
             public static SetOptionCommand DebugEnable( bool enabled )
             {
-                return Create( GroupId.System, TargetId.Control_Option_GroupCount, new byte[] {enabled.ByteVal()} );
+                return Create( GroupId.System, TargetId.System_Option_DebugEnable, new byte[] {enabled.ByteVal()} );
             }
 
             public static SetOptionCommand SystemEventReportEnable( bool enabled )
@@ -60,12 +60,12 @@ namespace ZMouseApi
 
             public static SetOptionCommand HidEnable( bool mouse, bool keyboard, bool joystick )
             {
-                return Create( (GroupId) 0x05, (TargetId) 0x01,
+                return Create( GroupId.Events, TargetId.Events_Option_HIDEnable,
                                new byte[] {(byte) ((mouse ? 0x01 : 0x00) | (keyboard ? 0x02 : 0x00) | (joystick ? 0x04 : 0x00))} );
             }
             public static SetOptionCommand InputEnable( bool inputA, bool inputB )
             {
-                return Create( (GroupId) 0x05, (TargetId) 0x0A,
+                return Create( GroupId.Events, TargetId.Events_Option_InputEnable,
                                new byte[] {(byte) ((inputA ? 0x01 : 0x00) | (inputB ? 0x02 : 0x00))} );
             }
         }
@@ -76,7 +76,7 @@ namespace ZMouseApi
 
             public static SetOptionCommand RamConfigData( byte[] data )
             {
-                return Create( GroupId.UserConfiguration, TargetId.Control_Option_GroupCount, data );
+                return Create( GroupId.UserConfiguration, TargetId.UserConfiguration_Option_RamConfigData, data );
             }
 
             public static SetOptionCommand TogglePeriod( short periodMs )
@@ -91,12 +91,12 @@ namespace ZMouseApi
 
             public static SetOptionCommand LiftOff( byte val )
             {
-                return Create( GroupId.SurfaceMovement, TargetId.Control_Option_GroupCount, new[] {val} );
+                return Create( GroupId.SurfaceMovement, TargetId.SurfaceMovement_Option_Liftoff, new[] {val} );
             }
 
             public static SetOptionCommand Dpi( UInt16 val )
             {
-                return Create( GroupId.SurfaceMovement, TargetId.Control_Option_OptionDetails, BitConverter.GetBytes( val ) );
+                return Create( GroupId.SurfaceMovement, TargetId.SurfaceMovement_Option_Dpi, BitConverter.GetBytes( val ) );
             }
         }
 
@@ -106,12 +106,12 @@ namespace ZMouseApi
 
             public static SetOptionCommand CalibrationData( ForceCalibrationData calibrationData )
             {
-                return Create( GroupId.Force, TargetId.Control_Option_GroupCount, calibrationData.GetBytes().ToArray() );
+                return Create( GroupId.Force, TargetId.Force_Option_CalibrationData, calibrationData.GetBytes().ToArray() );
             }
 
             public static SetOptionCommand CalibrationData( byte[] data )
             {
-                return Create( GroupId.Force, TargetId.Control_Option_GroupCount, data );
+                return Create( GroupId.Force, TargetId.Force_Option_CalibrationData, data );
             }
         }
 
@@ -121,7 +121,7 @@ namespace ZMouseApi
 
             public static SetOptionCommand Override(bool val)
             {
-                return Create( GroupId.LED, TargetId.Control_Option_GroupCount, new[] {val.ByteVal()} );
+                return Create( GroupId.LED, TargetId.LED_Option_Override, new[] {val.ByteVal()} );
             }
         }
 
@@ -131,7 +131,7 @@ namespace ZMouseApi
 
             public static SetOptionCommand Override( bool val )
             {
-                return Create( GroupId.OLEDDisplay, TargetId.Control_Option_GroupCount, new[] {val.ByteVal()} );
+                return Create( GroupId.OLEDDisplay, TargetId.OLED_Option_Override, new[] {val.ByteVal()} );
             }
         }
 
@@ -141,7 +141,7 @@ namespace ZMouseApi
 
             public static SetOptionCommand Override( bool val )
             {
-                return Create( GroupId.OLEDDisplayUI, TargetId.Control_Option_GroupCount, new[] {val.ByteVal()} );
+                return Create( GroupId.OLEDDisplayUI, TargetId.OLEDUI_Option_Override, new[] {val.ByteVal()} );
             }
         }
 
@@ -151,7 +151,7 @@ namespace ZMouseApi
 
             public static SetOptionCommand Override( bool overridden )
             {
-                return Create( GroupId.Vibrator, TargetId.Control_Option_GroupCount, new[] {overridden.ByteVal()} );
+                return Create( GroupId.Vibrator, TargetId.Vibrator_Option_Override, new[] {overridden.ByteVal()} );
             }
         }
 
@@ -161,12 +161,12 @@ namespace ZMouseApi
 
             public static SetOptionCommand Override( bool overridden )
             {
-                return Create( GroupId.AuxPort, TargetId.Control_Option_GroupCount, new[] {overridden.ByteVal()} );
+                return Create( GroupId.AuxPort, TargetId.AuxPort_Option_Override, new[] {overridden.ByteVal()} );
             }
 
             public static SetOptionCommand Power( bool powerOn )
             {
-                return Create( GroupId.AuxPort, TargetId.System_Option_EventReportEnable, new[] {powerOn.ByteVal()} );
+                return Create( GroupId.AuxPort, TargetId.AuxPort_Option_Power, new[] {powerOn.ByteVal()} );
             }
 
             public static SetOptionCommand UartSend( byte[] values )
@@ -176,7 +176,7 @@ namespace ZMouseApi
                     throw new ArgumentException( "Can only send up to 8 bytes." );
                 }
 
-                return Create( GroupId.AuxPort, TargetId.System_Option_SerialNumber, values );
+                return Create( GroupId.AuxPort, TargetId.AuxPort_Option_Uart, values );
             }
         }
 
@@ -186,7 +186,7 @@ namespace ZMouseApi
 
             public static SetOptionCommand ScratchData( byte[] data )
             {
-                return Create( GroupId.Test, TargetId.Control_Option_GroupCount, data );
+                return Create( GroupId.Test, TargetId.TestGroup_Option_ScratchData, data );
             }
         }
     }
