@@ -298,7 +298,7 @@ namespace ZMouseApi
             var result = new CommandResult();
             var setOptionTaskCompletionSource = new TaskCompletionSource<CommandResult>();
             EventHandler continueHandler = null;
-            EventHandler<GeneralControlReponse> responseHandler = null;
+            EventHandler<GeneralControlResponse> responseHandler = null;
             Timer timeoutTimer = null;
 
             object returnHandledLock = new object();
@@ -319,7 +319,7 @@ namespace ZMouseApi
 
                         if (responseHandler != null)
                         {
-                            ReportReader.GeneralControlReponseArrived -= responseHandler;
+                            ReportReader.GeneralControlResponseArrived -= responseHandler;
                         }
 
                         timeoutTimer?.Dispose();
@@ -366,7 +366,7 @@ namespace ZMouseApi
                     command.Flags.HasFlag(GeneralControlCommand.CommandFlags.More) ? GeneralControlResult.ClientProtocolError : args.ResponseId, null);
 
                 ReportReader.GeneralControlContinueArrived += continueHandler;
-                ReportReader.GeneralControlReponseArrived += responseHandler;
+                ReportReader.GeneralControlResponseArrived += responseHandler;
                 ZeeDeviceLowLevel.SendOutPacket(command);
             }
             catch (Exception e)
@@ -414,7 +414,7 @@ namespace ZMouseApi
             var continuePacket = GeneralControlContinue.Create();
             var receivedData = new List<byte>();
 
-            EventHandler<GeneralControlReponse> responseHandler = null;
+            EventHandler<GeneralControlResponse> responseHandler = null;
             Timer timeoutTimer = null;
 
             object returnHandledLock = new object();
@@ -430,7 +430,7 @@ namespace ZMouseApi
 
                         if (responseHandler != null)
                         {
-                            ReportReader.GeneralControlReponseArrived -= responseHandler;
+                            ReportReader.GeneralControlResponseArrived -= responseHandler;
                         }
 
                         timeoutTimer?.Dispose();
@@ -473,7 +473,7 @@ namespace ZMouseApi
                 }
             };
 
-            ReportReader.GeneralControlReponseArrived += responseHandler;
+            ReportReader.GeneralControlResponseArrived += responseHandler;
 
             try
             {
@@ -518,7 +518,7 @@ namespace ZMouseApi
 
             var result = new CommandResult();
             var actionTaskCompletionSource = new TaskCompletionSource<CommandResult>();
-            EventHandler<GeneralControlReponse> responseHandler = null;
+            EventHandler<GeneralControlResponse> responseHandler = null;
             EventHandler continueHandler = null;
             Timer timeoutTimer = null;
 
@@ -535,7 +535,7 @@ namespace ZMouseApi
 
                         if (responseHandler != null)
                         {
-                            ReportReader.GeneralControlReponseArrived -= responseHandler;
+                            ReportReader.GeneralControlResponseArrived -= responseHandler;
                             ReportReader.GeneralControlContinueArrived -= continueHandler;
                         }
 
@@ -583,7 +583,7 @@ namespace ZMouseApi
                     command.Flags.HasFlag(GeneralControlCommand.CommandFlags.More) ? GeneralControlResult.ClientProtocolError : args.ResponseId, null);
 
                 ReportReader.GeneralControlContinueArrived += continueHandler;
-                ReportReader.GeneralControlReponseArrived += responseHandler;
+                ReportReader.GeneralControlResponseArrived += responseHandler;
                 await ZeeDeviceLowLevel.SendOutPacketAsync(command);
             }
             catch (Exception e)

@@ -80,7 +80,7 @@ namespace ZMouseApi
                             switch ((CommandPacketType)report[1])
                             {
                                 case CommandPacketType.Response:
-                                    RaiseGeneralControlReponseArrived(report);
+                                    RaiseGeneralControlResponseArrived(report);
                                     break;
 
                                 case CommandPacketType.Continue:
@@ -116,7 +116,7 @@ namespace ZMouseApi
 
         public event EventHandler GeneralControlContinueArrived;
 
-        public event EventHandler<GeneralControlReponse> GeneralControlReponseArrived;
+        public event EventHandler<GeneralControlResponse> GeneralControlResponseArrived;
 
         public event EventHandler ReadFailed;
 
@@ -157,9 +157,9 @@ namespace ZMouseApi
             Task.Run(() => DebugLogArrived?.Invoke(this, new DebugLogging(report)));
         }
 
-        protected void RaiseGeneralControlReponseArrived(Byte[] report)
+        protected void RaiseGeneralControlResponseArrived(Byte[] report)
         {
-            Task.Run(() => GeneralControlReponseArrived?.Invoke(this, GeneralControlReponse.Create(report)));
+            Task.Run(() => GeneralControlResponseArrived?.Invoke(this, GeneralControlResponse.Create(report)));
         }
 
         protected void RaiseGeneralControlContinueArrived()

@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace ZMouseApi.Reports
 {
-    public class GeneralControlReponse
+    public class GeneralControlResponse
     {
         public byte[] Bytes { get; }
         public CommandPacketType PacketType => (CommandPacketType) Bytes[1];
@@ -13,7 +13,7 @@ namespace ZMouseApi.Reports
         public bool StartFlag => (Bytes[4] & (byte) GeneralControlCommand.CommandFlags.Start) != 0;
         public bool MoreFlag => (Bytes[4] & (byte) GeneralControlCommand.CommandFlags.More) != 0;
 
-        private GeneralControlReponse(byte[] bytes)
+        private GeneralControlResponse(byte[] bytes)
         {
             Bytes = bytes;
         }
@@ -23,9 +23,9 @@ namespace ZMouseApi.Reports
             return Bytes.Skip(5).Take(PayloadDataLength);
         }
 
-        public static GeneralControlReponse Create(byte[] bytes)
+        public static GeneralControlResponse Create(byte[] bytes)
         {
-            return new GeneralControlReponse(bytes);
+            return new GeneralControlResponse(bytes);
         }
     }
 }
