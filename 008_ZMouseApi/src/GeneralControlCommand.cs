@@ -50,7 +50,7 @@ namespace ZMouseApi.Reports
             Control_Option_GroupCount = 1,
             Control_Option_GroupDetails = 2,
             Control_Option_OptionDetails = 3,
-            Control_Option_ActionDetials = 4,
+            Control_Option_ActionDetails = 4,
 
             System_Option_DebugEnable = 1,
             System_Option_EventReportEnable = 5,

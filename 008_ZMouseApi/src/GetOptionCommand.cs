@@ -47,7 +47,7 @@ namespace ZMouseApi
 
             public static GetOptionCommand GroupActionDetailsFor( byte group, byte target )
             {
-                return Create( GroupId.Control, TargetId.Control_Option_ActionDetials, new[] {group, target} );
+                return Create( GroupId.Control, TargetId.Control_Option_ActionDetails, new[] {group, target} );
             }
         }
 

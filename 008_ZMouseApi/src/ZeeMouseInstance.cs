@@ -164,7 +164,7 @@ namespace ZMouseApi
 
                     break;
 
-                case SystemEventTypeId.CurrentProfilechange:
+                case SystemEventTypeId.CurrentProfileChange:
                     _CurrentProfileChange?.Invoke(this, new ProfileJumpParameters(systemEvent.Bytes));
 
                     break;

@@ -37,7 +37,7 @@ namespace ZMouseApi.Reports
     {
         ProfileSelectRequest = 50,
         ProfileJumpRequest = 52,
-        CurrentProfilechange = 60
+        CurrentProfileChange = 60
     }
 
 

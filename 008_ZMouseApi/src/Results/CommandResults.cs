@@ -38,7 +38,7 @@ namespace ZMouseApi.Results
         public ushort Dpi => BitConverter.ToUInt16(DataPayload.ToArray(), 0);
     }
 
-    public class OverideEnabledResult : GetOptionResult
+    public class OverrideEnabledResult : GetOptionResult
     {
         public bool OverrideLedControl => DataPayload[0].ToBool();
     }
