@@ -45,7 +45,7 @@ namespace ZMouseApi
 
             public static SetOptionCommand SerialNumber( byte[] serialNumberBytes )
             {
-                if (serialNumberBytes.Length > 9)
+                if (serialNumberBytes.Length > SerialNumberLength)
                 {
                     throw new Exception( $"Serial number passed in to SetOption is too long: {serialNumberBytes.Length}" );
                 }

@@ -21,7 +21,7 @@ namespace ZMouseApi.LowLevel
         private static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         private static readonly string DeviceAddress =
-            $"VID_{0x214E.ToString("X4")}&PID_{0x0005.ToString("X4")}&MI_0{ZeeProprietaryInterface}";
+            $"VID_{ZeeMouseInstance.TelbedexVid.ToString("X4")}&PID_{ZeeMouseInstance.ZeePid.ToString("X4")}&MI_0{ZeeProprietaryInterface}";
 
         protected static HidDeviceLoader Loader = new HidDeviceLoader();
         internal static readonly string SystemDeviceIdAddress = $@"HID\\\\{DeviceAddress}";
@@ -33,7 +33,7 @@ namespace ZMouseApi.LowLevel
 
         public ZeeDeviceLowLevel(string address, SystemFileLock.SystemFileLock mouseLock)
         {
-            Device = Loader.GetDevices(0x214E, 0x0005)
+            Device = Loader.GetDevices(ZeeMouseInstance.TelbedexVid, ZeeMouseInstance.ZeePid)
                 .FirstOrDefault(d => d.DevicePath.Equals(address, StringComparison.InvariantCulture));
             MouseLock = mouseLock;
             if (Device == null)
@@ -70,7 +70,7 @@ namespace ZMouseApi.LowLevel
 
         public static IReadOnlyDictionary<string, string> AllZeeDeviceAddressesBySerialNumber()
         {
-            var devices = Loader.GetDevices(0x214E, 0x0005).ToArray();
+            var devices = Loader.GetDevices(ZeeMouseInstance.TelbedexVid, ZeeMouseInstance.ZeePid).ToArray();
             if (devices.Any())
             {
                 Log.Info("Z Devices enumerated ************************");
