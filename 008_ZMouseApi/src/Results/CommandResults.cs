@@ -15,8 +15,7 @@ namespace ZMouseApi.Results
             {
                 if (_calibrationData == null)
                 {
-                    var ary = DataPayload.ToArray();
-                    _calibrationData = ForceCalibrationData.FromBytes(ary);
+                    _calibrationData = ForceCalibrationData.FromBytes(DataPayload.ToArray());
                 }
                 return _calibrationData;
             }
