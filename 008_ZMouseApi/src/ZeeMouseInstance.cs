@@ -77,9 +77,9 @@ namespace ZMouseApi
 
             ZeeDeviceLowLevel = zeeDeviceLowLevel;
 
-            var testStream = ZeeDeviceLowLevel.Device.Open();
-            testStream.ReadTimeout = 1000;
-            ReportReader = new ZeeReportReader(testStream);
+            var reportStream = ZeeDeviceLowLevel.Device.Open();
+            reportStream.ReadTimeout = 1000;
+            ReportReader = new ZeeReportReader(reportStream);
             ReportReader.ReadFailed += (sender, args) =>
             {
                 lock (RemovedLock)
