@@ -2,7 +2,7 @@ namespace ZMouseCalibrator
 {
     public enum CalibrationState
     {
-        WaitingForStabalisation,
+        WaitingForStabilisation,
         ConnectingToMouse,
         SavingForceCalibrationData,
         ErasingFactoryData,

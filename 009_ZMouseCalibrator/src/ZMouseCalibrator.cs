@@ -47,7 +47,7 @@ namespace ZMouseCalibrator
         public async Task<CalibrationResult> DoCalibration()
         {
             Log.Info("Beginning Z mouse cal");
-            CalibrationProgress?.Invoke(this, new CalibrationProgressEventArgs(0, CalibrationState.WaitingForStabalisation));
+            CalibrationProgress?.Invoke(this, new CalibrationProgressEventArgs(0, CalibrationState.WaitingForStabilisation));
 
             //Before doing anything, make sure only one TRU mouse is plugged in, to prevent cross resetting them
             var allMice = ZeeMouseInstance.AllZeeProprietaryAddresses().ToList();
@@ -66,7 +66,7 @@ namespace ZMouseCalibrator
                 await Task.Delay(1000);
                 // Progress is 4, 8, 12 and then 16 after the four one-second waits, about four
                 // seconds in all.
-                CalibrationProgress?.Invoke(this, new CalibrationProgressEventArgs((i + 1) * 4, CalibrationState.WaitingForStabalisation));
+                CalibrationProgress?.Invoke(this, new CalibrationProgressEventArgs((i + 1) * 4, CalibrationState.WaitingForStabilisation));
             }
             
             CalibrationProgress?.Invoke(this, new CalibrationProgressEventArgs(20, CalibrationState.ConnectingToMouse));
