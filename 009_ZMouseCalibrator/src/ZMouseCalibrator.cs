@@ -278,7 +278,7 @@ namespace ZMouseCalibrator
         {
             try
             {
-                var folder = await FileSystem.Current.GetFolderFromPathAsync(GetTempFolderPath());
+                var folder = await FileSystem.Current.GetFolderFromPathAsync(GetBackupFolderPath());
                 var file = await folder.GetFileAsync(GenerateForceCalFileName(cpuId));
                 await file.DeleteAsync();
             }
@@ -296,8 +296,8 @@ namespace ZMouseCalibrator
         {
             try
             {
-                Directory.CreateDirectory(GetTempFolderPath());
-                var folder = await FileSystem.Current.GetFolderFromPathAsync(GetTempFolderPath());
+                Directory.CreateDirectory(GetBackupFolderPath());
+                var folder = await FileSystem.Current.GetFolderFromPathAsync(GetBackupFolderPath());
                 // ReplaceExisting overwrites any earlier backup for the same CPU id, so each mouse
                 // has at most one file.
                 var file = await folder.CreateFileAsync(GenerateForceCalFileName(cpuId), CreationCollisionOption.ReplaceExisting);
@@ -321,7 +321,7 @@ namespace ZMouseCalibrator
             return $"{ForceCalPrefix}{string.Concat(cpuId.Select(b => b.ToString("x2")))}.cal"; 
         }
 
-        private string GetTempFolderPath()
+        private string GetBackupFolderPath()
         {
             // The write, delete and restore paths all use this path, so the backup is found across
             // runs for the same user.
@@ -376,7 +376,7 @@ namespace ZMouseCalibrator
 
             try
             {
-                var folder = await FileSystem.Current.GetFolderFromPathAsync(GetTempFolderPath());
+                var folder = await FileSystem.Current.GetFolderFromPathAsync(GetBackupFolderPath());
                 var file = await folder.GetFileAsync(GenerateForceCalFileName(cpuidResult.DataPayload.ToArray()));
                 using (var inputStream = await file.OpenAsync(PCLStorage.FileAccess.Read))
                 {
