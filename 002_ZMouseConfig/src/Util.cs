@@ -22,7 +22,7 @@ namespace ZMouseConfig
         /// </summary>
         public static bool ValidatePercentageTenths(UInt16 value)
         {
-            return value <= 1000;
+            return value <= Constants.PercentageRangeMaximum;
         }
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace ZMouseConfig
         /// </summary>
         public static bool ValidateDegreeTenths(UInt16 value)
         {
-            return value <= 3600;
+            return value <= Constants.DegreeRangeMaximum;
         }
     }
 }

@@ -61,7 +61,7 @@ namespace ZMouseConfig.InputActionTypes
                 {
                     // Start = 3600 - LeftEnd and End = 3600 - LeftStart. Convert.ToUInt16 throws
                     // OverflowException if a result is outside the ushort range.
-                    c = new AngleRange {StartDegreeTenths = Convert.ToUInt16((90 * 10 * 2) + ((90 * 10 * 2) - LeftRange.EndDegreeTenths)), EndDegreeTenths = Convert.ToUInt16((360 * 10) - LeftRange.StartDegreeTenths)};
+                    c = new AngleRange {StartDegreeTenths = Convert.ToUInt16(Constants.DegreeRangeMidpoint + (Constants.DegreeRangeMidpoint - LeftRange.EndDegreeTenths)), EndDegreeTenths = Convert.ToUInt16(Constants.DegreeRangeMaximum - LeftRange.StartDegreeTenths)};
                 }
 
                 return c;

@@ -98,8 +98,8 @@ namespace ZMouseConfig.OutputActionItems
                     // gives 600 to 900. Convert.ToUInt16 throws if the left end exceeds 1000.
                     range = new PercentageRange
                     {
-                        StartPercentageTenths = Convert.ToUInt16(500 + (500 - LeftRange.EndPercentageTenths)),
-                        EndPercentageTenths = Convert.ToUInt16(1000 - LeftRange.StartPercentageTenths)
+                        StartPercentageTenths = Convert.ToUInt16(Constants.PercentageRangeMidpoint + (Constants.PercentageRangeMidpoint - LeftRange.EndPercentageTenths)),
+                        EndPercentageTenths = Convert.ToUInt16(Constants.PercentageRangeMaximum - LeftRange.StartPercentageTenths)
                     };
                     if (!Mirrored)
                         Ranges.Add(range);

@@ -85,8 +85,8 @@ namespace ZMouseConfig.OutputActionItems
                 // new object until a value is set.
                 return Ranges.Skip(1).FirstOrDefault() ?? new PercentageRange
                 {
-                    StartPercentageTenths = Convert.ToUInt16(500 + (500 - LeftRange.EndPercentageTenths)),
-                    EndPercentageTenths = Convert.ToUInt16(1000 - LeftRange.StartPercentageTenths)
+                    StartPercentageTenths = Convert.ToUInt16(Constants.PercentageRangeMidpoint + (Constants.PercentageRangeMidpoint - LeftRange.EndPercentageTenths)),
+                    EndPercentageTenths = Convert.ToUInt16(Constants.PercentageRangeMaximum - LeftRange.StartPercentageTenths)
                 };
             }
             set
