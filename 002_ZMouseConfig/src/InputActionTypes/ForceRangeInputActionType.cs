@@ -38,7 +38,7 @@ namespace ZMouseConfig.InputActionTypes
         /// <summary>
         /// Mirrored needs exactly one range; otherwise one or two are allowed.
         /// </summary>
-        public override bool IsValid => (Button != null) && Button.IsValid && Ranges.All(r => r.IsValid) && (Ranges.Count <= 2) &&
+        public override bool IsValid => (Button != null) && Button.IsValid && Ranges.All(r => r.IsValid) && (Ranges.Count <= Constants.InputRangesMax) &&
                                         (RangeOptions.Mirrored
                                              ? Ranges.Count == 1
                                              : Ranges.Count >= 1);

@@ -75,7 +75,7 @@ namespace ZMouseConfig.InputActionTypes
 
         public override bool IsValid => Enum.IsDefined(typeof(InputActionEnums.AngleAxis), Axis) &&
                                         Ranges.All(r => r.IsValid) &&
-                                        (Ranges.Count <= 2) &&
+                                        (Ranges.Count <= Constants.InputRangesMax) &&
                                         (RangeOptions.Mirrored
                                              ? Ranges.Count == 1
                                              : Ranges.Count >= 1);

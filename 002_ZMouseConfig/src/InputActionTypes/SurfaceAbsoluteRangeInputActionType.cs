@@ -49,7 +49,7 @@ namespace ZMouseConfig.InputActionTypes
         public override bool IsValid =>
             Enum.IsDefined(typeof(InputActionEnums.SurfaceAxis), Axis)
             && Ranges.All(r => r.IsValid)
-            && Ranges.Count <= 2
+            && Ranges.Count <= Constants.InputRangesMax
             && ((RangeOptions.Mirrored && Ranges.Count == 1) || (!RangeOptions.Mirrored && Ranges.Count >= 1));
 
         public override InputActionType Clone()

@@ -135,7 +135,7 @@ namespace ZMouseConfig.OutputActionItems
         /// </summary>
         public override bool IsValid => Enum.IsDefined(typeof(GamepadStickAxis), Axis)
                                         && Ranges.All(r => r.IsValid)
-                                        && Ranges.Count <= 2
+                                        && Ranges.Count <= Constants.OutputRangesMax
                                         && ((RangeOptions.Mirrored && Ranges.Count == 1)
                                             || (!RangeOptions.Mirrored && Ranges.Count >= 1));
     }

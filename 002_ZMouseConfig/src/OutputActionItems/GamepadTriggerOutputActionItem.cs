@@ -42,7 +42,7 @@ namespace ZMouseConfig.OutputActionItems
         /// When mirrored, exactly one range is required; otherwise one or two.
         /// </summary>
         public override bool IsValid => Ranges.All(r => r.IsValid)
-                                        && Ranges.Count <= 2
+                                        && Ranges.Count <= Constants.OutputRangesMax
                                         && ((RangeOptions.Mirrored && Ranges.Count == 1)
                                             || (!RangeOptions.Mirrored && Ranges.Count >= 1));
     }

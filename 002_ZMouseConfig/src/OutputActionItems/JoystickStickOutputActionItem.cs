@@ -114,7 +114,7 @@ namespace ZMouseConfig.OutputActionItems
 
         public override bool IsValid => Enum.IsDefined(typeof(JoystickStickAxis), Axis)
                                         && Ranges.All(r => r.IsValid)
-                                        && Ranges.Count <= 2
+                                        && Ranges.Count <= Constants.OutputRangesMax
                                         && ((RangeOptions.Mirrored && Ranges.Count == 1)
                                             || (!RangeOptions.Mirrored && Ranges.Count >= 1));
     }

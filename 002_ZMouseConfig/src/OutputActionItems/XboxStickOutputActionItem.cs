@@ -27,6 +27,6 @@ namespace ZMouseConfig.OutputActionItems
         /// An empty range list passes, while three or more ranges fail even when each range is
         /// valid.
         /// </summary>
-        public override bool IsValid => Enum.IsDefined(typeof(GamepadStickAxis), Axis) && Ranges.All(r => r.IsValid) && Ranges.Count <= 2;
+        public override bool IsValid => Enum.IsDefined(typeof(GamepadStickAxis), Axis) && Ranges.All(r => r.IsValid) && Ranges.Count <= Constants.OutputRangesMax;
     }
 }

@@ -40,6 +40,6 @@ namespace ZMouseConfig.OutputActionItems
         /// Mirrored requires exactly one range; otherwise one or two ranges are allowed, so an
         /// empty list always fails.
         /// </summary>
-        public override bool IsValid => Ranges.All(r => r.IsValid) && Ranges.Count <= 2 && (RangeOptions.Mirrored && Ranges.Count == 1 || !RangeOptions.Mirrored && Ranges.Count >= 1);
+        public override bool IsValid => Ranges.All(r => r.IsValid) && Ranges.Count <= Constants.OutputRangesMax && (RangeOptions.Mirrored && Ranges.Count == 1 || !RangeOptions.Mirrored && Ranges.Count >= 1);
     }
 }
