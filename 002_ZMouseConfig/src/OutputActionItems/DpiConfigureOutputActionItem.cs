@@ -31,7 +31,7 @@ namespace ZMouseConfig.OutputActionItems
         /// Allows up to 10 levels. An empty list always fails because the default index must point
         /// at an existing level.
         /// </summary>
-        public override bool IsValid => DefaultLevelIndex < Levels.Count && Levels.Count <= 10 && Levels.All(l => l.IsValid);
+        public override bool IsValid => DefaultLevelIndex < Levels.Count && Levels.Count <= Constants.DpiLevelsCountMax && Levels.All(l => l.IsValid);
 
         /// <summary>
         /// Copies each level so that editing the clone never changes this item's levels.

@@ -23,6 +23,6 @@ namespace ZMouseConfig.OutputActionItems
         /// <summary>
         /// Only button ids 0 to 15 are accepted.
         /// </summary>
-        public override bool IsValid => ButtonId <= 15 && base.IsValid;
+        public override bool IsValid => ButtonId <= Constants.GamePadButtonMax && base.IsValid;
     }
 }

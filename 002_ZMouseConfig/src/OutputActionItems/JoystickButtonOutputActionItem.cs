@@ -22,6 +22,6 @@ namespace ZMouseConfig.OutputActionItems
         /// <summary>
         /// Accepts ids 0 to 32 inclusive.
         /// </summary>
-        public override bool IsValid => ButtonId <= 32 && base.IsValid;
+        public override bool IsValid => ButtonId <= Constants.JoyStickButtonMax && base.IsValid;
     }
 }

@@ -18,6 +18,6 @@ namespace ZMouseConfig.OutputActionItems
         /// <summary>
         /// Ids 0 to 16 pass, and the base flag check must also hold.
         /// </summary>
-        public override  bool IsValid => ButtonId <= 16 && base.IsValid;
+        public override  bool IsValid => ButtonId <= Constants.MouseButtonMax && base.IsValid;
     }
 }

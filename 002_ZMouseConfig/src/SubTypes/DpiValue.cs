@@ -12,6 +12,6 @@ namespace ZMouseConfig.SubTypes
         /// <summary>
         /// Each axis must be 1..120.
         /// </summary>
-        public bool IsValid => XDpi >= 1 && XDpi <= 120 && YDpi >= 1 && YDpi <= 120;
+        public bool IsValid => XDpi >= Constants.DpiMin && XDpi <= Constants.DpiMax && YDpi >= Constants.DpiMin && YDpi <= Constants.DpiMax;
     }
 }
