@@ -91,9 +91,9 @@ namespace ZMouseConfig.Items
                 // Dates are sent as UTC at minute precision, a fixed 17 characters. For example,
                 // 2020-01-02 03:04 UTC is packed as "2020-01-02T03:04Z".
                 if (InfoProperties.HasFlag(GroupInfoProperties.HasCreationDate))
-                    ret.AddRange(LengthAndAscii(CreationDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mmZ", CultureInfo.InvariantCulture)));
+                    ret.AddRange(LengthAndAscii(CreationDate.ToUniversalTime().ToString(Constants.ShortIso, CultureInfo.InvariantCulture)));
                 if (InfoProperties.HasFlag(GroupInfoProperties.HasModificationDate))
-                    ret.AddRange(LengthAndAscii(ModificationDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mmZ", CultureInfo.InvariantCulture)));
+                    ret.AddRange(LengthAndAscii(ModificationDate.ToUniversalTime().ToString(Constants.ShortIso, CultureInfo.InvariantCulture)));
 
                 return ret;
             }
