@@ -97,7 +97,7 @@ namespace ZMouseConfig.SubTypes
         /// <summary> US keyboard only </summary>
         public static readonly KeyCode SemiColon = new KeyCode(0x33, "Keyboard_semiColon_and_colon");
         /// <summary> US keyboard only </summary>
-        public static readonly KeyCode BackQuote = new KeyCode(0x34, "Keyboard_singleQuote_and_doubleQuote");
+        public static readonly KeyCode SingleQuote = new KeyCode(0x34, "Keyboard_singleQuote_and_doubleQuote");
         /// <summary> US keyboard only </summary>
         public static readonly KeyCode GraveAccent = new KeyCode(0x35, "Keyboard_Grave_Accent_and_Tilde");
         /// <summary> US keyboard only </summary>
