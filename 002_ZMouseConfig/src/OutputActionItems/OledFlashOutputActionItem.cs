@@ -34,9 +34,9 @@ namespace ZMouseConfig.OutputActionItems
             .Concat(OledConfigurationParameters.GetBytes());
 
         /// <summary>
-        /// The message length limit is checked only in mode O3.
+        /// The message length limit is checked only in mode CustomMessage.
         /// </summary>
         public override bool IsValid => Enum.IsDefined(typeof(OledConfigMode), OledConfigurationParameters.Mode)
-                                        && (OledConfigurationParameters.Mode != OledConfigMode.O3 || OledConfigurationParameters.Message.Length <= 255);
+                                        && (OledConfigurationParameters.Mode != OledConfigMode.CustomMessage || OledConfigurationParameters.Message.Length <= 255);
     }
 }
