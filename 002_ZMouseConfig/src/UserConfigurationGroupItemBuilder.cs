@@ -55,8 +55,8 @@ namespace ZMouseConfig
                     {
                         // This is the only level, so DefaultLevelIndex 0 must keep pointing at it.
                         // Removing or reordering Levels would leave that index out of range.
-                        XDpi = 15,
-                        YDpi = 15
+                        XDpi = Constants.DpiDefault,
+                        YDpi = Constants.DpiDefault
                     }
                 }
             });
