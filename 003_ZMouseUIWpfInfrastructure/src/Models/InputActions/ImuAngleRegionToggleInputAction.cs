@@ -135,7 +135,7 @@ namespace ZMouseUI.WpfInfrastructure.Models.InputActions
             set
             {
                 // The margin is never below 0.5 degrees, which is 5 tenths once scaled.
-                var checkedValue = Math.Max(value, 0.5);
+                var checkedValue = Math.Max(value, UiConstants.TiltAngleSensitivityMinimum);
                 SetProperty(ref _sensitivity, checkedValue);
                 UpdateModelValues();
             }
@@ -239,13 +239,13 @@ namespace ZMouseUI.WpfInfrastructure.Models.InputActions
                 case AngleAxis.Roll:
                     // A region that ends below 1800, or runs to 3600 from below 1800, lies on the
                     // low half of the scale.
-                    _angleType = EndDegreeTenths < 1800 || (EndDegreeTenths == 3600 && StartDegreeTenths < 1800) ? ImuAngleType.LeftTilt : ImuAngleType.RightTilt;
+                    _angleType = EndDegreeTenths < UiConstants.ConfigAngleRangeMidpoint || (EndDegreeTenths == UiConstants.ConfigAngleRangeMax && StartDegreeTenths < UiConstants.ConfigAngleRangeMidpoint) ? ImuAngleType.LeftTilt : ImuAngleType.RightTilt;
                     break;
                 case AngleAxis.Yaw:
-                    _angleType = EndDegreeTenths < 1800 || (EndDegreeTenths == 3600 && StartDegreeTenths < 1800) ? ImuAngleType.AnticlockwisePivot : ImuAngleType.ClockwisePivot;
+                    _angleType = EndDegreeTenths < UiConstants.ConfigAngleRangeMidpoint || (EndDegreeTenths == UiConstants.ConfigAngleRangeMax && StartDegreeTenths < UiConstants.ConfigAngleRangeMidpoint) ? ImuAngleType.AnticlockwisePivot : ImuAngleType.ClockwisePivot;
                     break;
                 case AngleAxis.Pitch:
-                    _angleType = EndDegreeTenths < 1800 || (EndDegreeTenths == 3600 && StartDegreeTenths < 1800) ? ImuAngleType.ForwardPitch : ImuAngleType.BackwardPitch;
+                    _angleType = EndDegreeTenths < UiConstants.ConfigAngleRangeMidpoint || (EndDegreeTenths == UiConstants.ConfigAngleRangeMax && StartDegreeTenths < UiConstants.ConfigAngleRangeMidpoint) ? ImuAngleType.ForwardPitch : ImuAngleType.BackwardPitch;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -258,7 +258,7 @@ namespace ZMouseUI.WpfInfrastructure.Models.InputActions
             {
                 // On the low half a region that runs to 3600 covers everything above the user
                 // angle's stored value.
-                _isRegionBelowUserAngle = EndDegreeTenths == 3600;
+                _isRegionBelowUserAngle = EndDegreeTenths == UiConstants.ConfigAngleRangeMax;
                 degrees = !IsRegionBelowUserAngle ? EndDegreeTenths : StartDegreeTenths;
             }
             else
@@ -271,7 +271,7 @@ namespace ZMouseUI.WpfInfrastructure.Models.InputActions
             _angle = ((degrees - (midpoint * rangeMultiplier)) * signMultiplier) / rangeMultiplier;
             // The margin is the gap between entry and exit on the edge that faces the user angle,
             // in degrees, never below 0.5.
-            _sensitivity = Math.Max(0.5,(IsLowHalfOfConfigRange && IsRegionBelowUserAngle ||
+            _sensitivity = Math.Max(UiConstants.TiltAngleSensitivityMinimum,(IsLowHalfOfConfigRange && IsRegionBelowUserAngle ||
                                !IsLowHalfOfConfigRange && !IsRegionBelowUserAngle
                                 ? StartDegreeTenths - StartExitDegreeTenths
                                 : EndExitDegreeTenths - EndDegreeTenths) / rangeMultiplier);
@@ -290,18 +290,18 @@ namespace ZMouseUI.WpfInfrastructure.Models.InputActions
                 if (IsRegionBelowUserAngle)
                 {
                     StartDegreeTenths = Convert.ToUInt16(degreesBase);
-                    EndDegreeTenths = 3600;
+                    EndDegreeTenths = UiConstants.ConfigAngleRangeMax;
                     // Exit edges sit one margin past the entry edge, held within the scale or its
                     // half, so the state needs a margin's movement back before it clears.
                     StartExitDegreeTenths = Convert.ToUInt16(Math.Max(degreesBase - scaledSensitivity, 0));
-                    EndExitDegreeTenths = 3600;
+                    EndExitDegreeTenths = UiConstants.ConfigAngleRangeMax;
                 }
                 else
                 {
                     StartDegreeTenths = 0;
                     EndDegreeTenths = Convert.ToUInt16(degreesBase);
                     StartExitDegreeTenths = 0;
-                    EndExitDegreeTenths = Convert.ToUInt16(Math.Min(degreesBase + scaledSensitivity, 1800));
+                    EndExitDegreeTenths = Convert.ToUInt16(Math.Min(degreesBase + scaledSensitivity, UiConstants.ConfigAngleRangeMidpoint));
                 }
             }
             else
@@ -311,14 +311,14 @@ namespace ZMouseUI.WpfInfrastructure.Models.InputActions
                     StartDegreeTenths = 0;
                     EndDegreeTenths = Convert.ToUInt16(degreesBase);
                     StartExitDegreeTenths = 0;
-                    EndExitDegreeTenths = Convert.ToUInt16(Math.Min(degreesBase + scaledSensitivity, 3600));
+                    EndExitDegreeTenths = Convert.ToUInt16(Math.Min(degreesBase + scaledSensitivity, UiConstants.ConfigAngleRangeMax));
                 }
                 else
                 {
                     StartDegreeTenths = Convert.ToUInt16(degreesBase);
-                    EndDegreeTenths = 3600;
-                    StartExitDegreeTenths = Convert.ToUInt16(Math.Max(degreesBase - scaledSensitivity, 1800));
-                    EndExitDegreeTenths = 3600;
+                    EndDegreeTenths = UiConstants.ConfigAngleRangeMax;
+                    StartExitDegreeTenths = Convert.ToUInt16(Math.Max(degreesBase - scaledSensitivity, UiConstants.ConfigAngleRangeMidpoint));
+                    EndExitDegreeTenths = UiConstants.ConfigAngleRangeMax;
                 }
             }
         }
@@ -332,33 +332,33 @@ namespace ZMouseUI.WpfInfrastructure.Models.InputActions
             switch (angleType)
             {
                 case ImuAngleType.LeftTilt:
-                    midpoint = 180;
-                    rangeMultiplier = 10;
+                    midpoint = UiConstants.TiltMidpoint;
+                    rangeMultiplier = UiConstants.TiltRangeMultiplier;
                     signMultiplier = -1;
                     break;
                 case ImuAngleType.RightTilt:
-                    midpoint = 180;
-                    rangeMultiplier = 10;
+                    midpoint = UiConstants.TiltMidpoint;
+                    rangeMultiplier = UiConstants.TiltRangeMultiplier;
                     signMultiplier = 1;
                     break;
                 case ImuAngleType.ForwardPitch:
-                    midpoint = 180;
-                    rangeMultiplier = 10;
+                    midpoint = UiConstants.TiltMidpoint;
+                    rangeMultiplier = UiConstants.TiltRangeMultiplier;
                     signMultiplier = -1;
                     break;
                 case ImuAngleType.BackwardPitch:
-                    midpoint = 180;
-                    rangeMultiplier = 10;
+                    midpoint = UiConstants.TiltMidpoint;
+                    rangeMultiplier = UiConstants.TiltRangeMultiplier;
                     signMultiplier = 1;
                     break;
                 case ImuAngleType.ClockwisePivot:
-                    midpoint = 180;
-                    rangeMultiplier = 10;
+                    midpoint = UiConstants.TiltMidpoint;
+                    rangeMultiplier = UiConstants.TiltRangeMultiplier;
                     signMultiplier = 1;
                     break;
                 case ImuAngleType.AnticlockwisePivot:
-                    midpoint = 180;
-                    rangeMultiplier = 10;
+                    midpoint = UiConstants.TiltMidpoint;
+                    rangeMultiplier = UiConstants.TiltRangeMultiplier;
                     signMultiplier = -1;
                     break;
                 default:
