@@ -114,12 +114,12 @@ namespace ZMouseUI.WpfInfrastructure.Models.InputActions
         {
             // A region that ends at 1000 covers force above the user percentage; any other end
             // means the region lies below it.
-            _isRegionBelowUserPercentage = !(EndPercentageTenths == 1000);
+            _isRegionBelowUserPercentage = !(EndPercentageTenths == UiConstants.ConfigPercentageRangeMax);
             // Example: end 455 tenths gives 45, because the division is done in integers before
             // converting.
             _percentage = Convert.ToUInt16((IsRegionBelowUserPercentage ? EndPercentageTenths : StartPercentageTenths) / 10);
             // The hysteresis is not stored in the model, so it always starts at 10 percent.
-            _hysteresis = 10;
+            _hysteresis = UiConstants.ForceClickDefaultHysteresis;
         }
 
         private void UpdateModelValues()
@@ -128,11 +128,11 @@ namespace ZMouseUI.WpfInfrastructure.Models.InputActions
             {
                 ActiveState = ActiveStateOption.WhenInput;
                 StartPercentageTenths = Convert.ToUInt16(Percentage * 10);
-                EndPercentageTenths = 1000;
+                EndPercentageTenths = UiConstants.ConfigPercentageRangeMax;
                 // Example: 60 percent with hysteresis 10 gives exit start 500 tenths, unless that
                 // falls under the set minimum.
                 StartExitPercentageTenths = Convert.ToUInt16(Math.Max(Percentage - Hysteresis, UiConstants.ForceClickDeactivationMinimum) * 10);
-                EndExitPercentageTenths = 1000;
+                EndExitPercentageTenths = UiConstants.ConfigPercentageRangeMax;
             }
             else
             {

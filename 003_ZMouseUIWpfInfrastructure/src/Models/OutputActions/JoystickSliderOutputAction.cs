@@ -25,7 +25,7 @@ namespace ZMouseUI.WpfInfrastructure.Models.OutputActions
                 // read, so reading Range can change the item.
                 if (!JoystickSliderOutputActionItem.Ranges.Any())
                 {
-                    JoystickSliderOutputActionItem.Ranges.Add(new PercentageRange { StartPercentageTenths = 0, EndPercentageTenths = 1000 });
+                    JoystickSliderOutputActionItem.Ranges.Add(new PercentageRange { StartPercentageTenths = 0, EndPercentageTenths = UiConstants.ConfigPercentageRangeMax });
                 }
                 return JoystickSliderOutputActionItem.Ranges.First();
             }
