@@ -9,7 +9,7 @@ namespace ZMouseUI.WpfInfrastructure.Models
     /// <summary>
     /// Used when a request does not name a region; callers that target another region must set it.
     /// </summary>
-    public string RegionName { get; set; } = "MainRegionName";
+    public string RegionName { get; set; } = UiConstants.MainRegionName;
 
     /// <summary>
     /// Starts empty rather than null, so callers can add parameters without creating the collection
