@@ -84,7 +84,7 @@ namespace ZMouseUI.WpfInfrastructure.Models.OutputActions
                 ObservableDpiValue o = new ObservableDpiValue(l);
                 // Weak handlers, so a level's edits raise a DpiLevels change here without the
                 // level keeping this object alive.
-                PropertyChangedEventManager.AddHandler((INotifyPropertyChanged)o, ObservableDpiValueOnPropertyChanged, string.Empty);
+                PropertyChangedEventManager.AddHandler(o, ObservableDpiValueOnPropertyChanged, string.Empty);
                 return o;
             }));
 

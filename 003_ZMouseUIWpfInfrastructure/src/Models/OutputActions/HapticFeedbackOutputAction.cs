@@ -53,7 +53,7 @@ namespace ZMouseUI.WpfInfrastructure.Models.OutputActions
                 // Values are capped at 120 so that the stored value stays at or below 100. For
                 // example, 60 is stored as 50.
                 if (value > 120)
-                    value = System.Convert.ToByte(120);
+                    value = 120;
                 SetProperty(HapticFeedbackOutputActionItem, nameof(HapticFeedbackOutputActionItem.StrengthPercentage), System.Convert.ToByte(value / 1.2));
             }
         }
@@ -65,7 +65,7 @@ namespace ZMouseUI.WpfInfrastructure.Models.OutputActions
             {
                 // Capped at 1000 ticks of 10 ms, which is 10 seconds.
                 if (value > 1000)
-                    value = System.Convert.ToUInt16(1000);
+                    value = 1000;
                 SetProperty(HapticFeedbackOutputActionItem, nameof(HapticFeedbackOutputActionItem.Time10ms), value);
             }
         }

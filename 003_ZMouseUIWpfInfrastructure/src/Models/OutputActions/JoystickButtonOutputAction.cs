@@ -30,7 +30,7 @@ namespace ZMouseUI.WpfInfrastructure.Models.OutputActions
 
         public ButtonState Transition
         {
-            get { return ((OutputActionItemWithToggleOption)JoystickButtonOutputActionItem).ButtonState; }
+            get { return JoystickButtonOutputActionItem.ButtonState; }
             set { SetProperty(JoystickButtonOutputActionItem, nameof(JoystickButtonOutputActionItem.ButtonState), value); }
         }
 

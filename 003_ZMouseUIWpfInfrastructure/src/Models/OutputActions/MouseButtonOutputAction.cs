@@ -25,7 +25,7 @@ namespace ZMouseUI.WpfInfrastructure.Models.OutputActions
 
         public ButtonState Transition
         {
-            get { return ((OutputActionItemWithToggleOption)MouseButtonOutputActionItem).ButtonState; }
+            get { return MouseButtonOutputActionItem.ButtonState; }
             set { SetProperty(MouseButtonOutputActionItem, nameof(MouseButtonOutputActionItem.ButtonState), value); }
         }
 
