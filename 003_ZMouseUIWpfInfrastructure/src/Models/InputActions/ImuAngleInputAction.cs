@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZMouseConfig.InputActionEnums;
 using ZMouseConfig.InputActionTypes;
-using ZMouseUI.WpfInfrastructure.Models.InputActions;
 
 namespace ZMouseUI.WpfInfrastructure.Models.InputActions
 {

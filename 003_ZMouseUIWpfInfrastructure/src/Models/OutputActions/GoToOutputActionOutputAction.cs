@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using String = System.String;
 using ZMouseConfig.OutputActionItems;
 using ZMouseConfig.OutputActionEnums;
 using ZMouseConfig.Items;
