@@ -253,22 +253,22 @@ namespace ZMouseUI.WpfInfrastructure.Models.InputActions
             UpdateAxisAndDirectionItemsSource(_angleType);
             double midpoint, rangeMultiplier, signMultiplier;
             SetAngleRegionValues(_angleType, out midpoint, out rangeMultiplier, out signMultiplier);
-            double degrees;
+            double degreeTenths;
             if (IsLowHalfOfConfigRange)
             {
                 // On the low half a region that runs to 3600 covers everything above the user
                 // angle's stored value.
                 _isRegionBelowUserAngle = EndDegreeTenths == UiConstants.ConfigAngleRangeMax;
-                degrees = !IsRegionBelowUserAngle ? EndDegreeTenths : StartDegreeTenths;
+                degreeTenths = !IsRegionBelowUserAngle ? EndDegreeTenths : StartDegreeTenths;
             }
             else
             {
                 _isRegionBelowUserAngle = StartDegreeTenths == 0;
-                degrees = !IsRegionBelowUserAngle ? StartDegreeTenths : EndDegreeTenths;
+                degreeTenths = !IsRegionBelowUserAngle ? StartDegreeTenths : EndDegreeTenths;
 
             }
             // Example: right tilt with start 2100 gives ((2100 - 1800) * 1) / 10 = 30 degrees.
-            _angle = ((degrees - (midpoint * rangeMultiplier)) * signMultiplier) / rangeMultiplier;
+            _angle = ((degreeTenths - (midpoint * rangeMultiplier)) * signMultiplier) / rangeMultiplier;
             // The margin is the gap between entry and exit on the edge that faces the user angle,
             // in degrees, never below 0.5.
             _sensitivity = Math.Max(UiConstants.TiltAngleSensitivityMinimum,(IsLowHalfOfConfigRange && IsRegionBelowUserAngle ||

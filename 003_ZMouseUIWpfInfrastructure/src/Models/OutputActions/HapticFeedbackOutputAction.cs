@@ -94,17 +94,17 @@ namespace ZMouseUI.WpfInfrastructure.Models.OutputActions
             DesiredOutputActionTypeId = OutputActionTypeId.Haptic;
         }
 
-        private void SetHapticFeedbackOption(HapticPatternType value, bool shouldWait)
+        private void SetHapticFeedbackOption(HapticPatternType patternType, bool shouldWait)
         {
             // The two settings map to four options: Preset without wait gives Default, Preset with
             // wait gives PresetForNext, Configured without wait gives ConfiguredNotForNext, and
             // Configured with wait gives Configured.
             HapticFeedbackOption option = HapticFeedbackOption.Default;
-            if (value == HapticPatternType.Preset && shouldWait)
+            if (patternType == HapticPatternType.Preset && shouldWait)
                 option = HapticFeedbackOption.PresetForNext;
-            if (value == HapticPatternType.Configured && !shouldWait)
+            if (patternType == HapticPatternType.Configured && !shouldWait)
                 option = HapticFeedbackOption.ConfiguredNotForNext;
-            if (value == HapticPatternType.Configured && shouldWait)
+            if (patternType == HapticPatternType.Configured && shouldWait)
                 option = HapticFeedbackOption.Configured;
 
             SetProperty(HapticFeedbackOutputActionItem, nameof(HapticFeedbackOutputActionItem.HapticFeedbackOption), option);
