@@ -44,10 +44,10 @@ namespace ZMouseUI.WpfInfrastructure.Models.OutputActions
         }
 
         /// <summary>
-        /// The public name says 100 ms but the property maps straight onto Duration10ms with no
-        /// scaling, so the bound value is passed through unchanged.
+        /// Maps straight onto the parameters' Duration10ms with no scaling, so the value is in units
+        /// of 10 ms and is passed through unchanged.
         /// </summary>
-        public ushort Duration100ms
+        public ushort Duration10ms
         {
             get { return LedSetOutputActionItem.LedConfigurationParameters.Duration10ms; }
             set { SetProperty(LedSetOutputActionItem.LedConfigurationParameters, nameof(LedSetOutputActionItem.LedConfigurationParameters.Duration10ms), value); }
