@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using Prism.Commands;
+using ZMouseConfig;
 using ZMouseConfig.OutputActionEnums;
 using ZMouseConfig.OutputActionItems;
 using ZMouseConfig.SubTypes;
@@ -65,7 +66,7 @@ namespace ZMouseUI.WpfInfrastructure.Models.OutputActions
         /// <summary>
         /// At most 10 levels are allowed, matching the limit in AddDpiLevel.
         /// </summary>
-        public bool DpiLevelsNotFull => DpiLevels.Count < 10;
+        public bool DpiLevelsNotFull => DpiLevels.Count < Constants.DpiLevelsCountMax;
 
         public bool HasMoreThanOneDpiLevel => DpiLevels.Count > 1;
 
@@ -151,7 +152,7 @@ namespace ZMouseUI.WpfInfrastructure.Models.OutputActions
 
         public void AddDpiLevel()
         {
-            if (DpiLevels.Count < 10)
+            if (DpiLevels.Count < Constants.DpiLevelsCountMax)
             {
                 // The new level copies the last level's X and Y values, or takes 1 and 1 if the
                 // list is empty.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ZMouseConfig;
 using ZMouseConfig.OutputActionEnums;
 using ZMouseConfig.OutputActionItems;
 using ZMouseUI.WpfInfrastructure.Resources;
@@ -28,9 +29,9 @@ namespace ZMouseUI.WpfInfrastructure.Models.OutputActions
                 if ((value == SelectionType.Use || value == SelectionType.UseInReverse) &&
                     (DpiSelectOutputActionItem.SelectionType != SelectionType.Use &&
                     DpiSelectOutputActionItem.SelectionType != SelectionType.UseInReverse))
-                    Value = 1;
+                    Value = Constants.DpiIncrementDefault;
                 else if ((value == SelectionType.SetTo) && (DpiSelectOutputActionItem.SelectionType != SelectionType.SetTo))
-                    Value = 15;
+                    Value = Constants.DpiDefault;
                 else if ((value == SelectionType.SelectLevel) && (DpiSelectOutputActionItem.SelectionType != SelectionType.SelectLevel))
                     Value = 0;
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using ZMouseConfig;
 using ZMouseConfig.OutputActionEnums;
 using ZMouseConfig.OutputActionItems;
 using ZMouseUI.WpfInfrastructure.Resources;
@@ -38,7 +39,7 @@ namespace ZMouseUI.WpfInfrastructure.Models.OutputActions
         /// The selectable list runs from 1 to 32, while ButtonId itself is stored unchanged by its
         /// setter.
         /// </summary>
-        public List<byte> ButtonIds { get; } = Enumerable.Range(1, 32).Select(i => (byte) i).ToList();
+        public List<byte> ButtonIds { get; } = Enumerable.Range(1, Constants.JoyStickButtonMax).Select(i => (byte) i).ToList();
 
         public JoystickButtonOutputAction(JoystickButtonOutputActionItem joystickButtonOutputActionItem)
         {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using ZMouseConfig;
 using ZMouseConfig.OutputActionEnums;
 using ZMouseConfig.OutputActionItems;
 using ZMouseUI.WpfInfrastructure.Converters;
@@ -36,7 +37,7 @@ namespace ZMouseUI.WpfInfrastructure.Models.OutputActions
                 MouseButtonPlusOneConverter converter = new MouseButtonPlusOneConverter();
                 // Lists 16 button entries for indices 0 to 15, each label produced by the plus-one
                 // converter.
-                return Enumerable.Range(0, 16).Select(i=>(string)converter.Convert(i,typeof(string),null,CultureInfo.CurrentCulture)).ToList();
+                return Enumerable.Range(0, Constants.MouseButtonMax).Select(i=>(string)converter.Convert(i,typeof(string),null,CultureInfo.CurrentCulture)).ToList();
             }
         }
 
